@@ -1,0 +1,51 @@
+using System;
+
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Android.OS;
+using Android.Support.V4.App;
+using Android.Text;
+using Android.Text.Style;
+using Android.Widget;
+using Plugin.PushNotification;
+using Plugin.PushNotification.Abstractions;
+using SolreLio.Common;
+using SolreLio.Common.Interface;
+using static Plugin.PushNotification.PushNotificationManager;
+
+namespace SolreLio.Droid
+{
+    [Application]
+    public class FirebaseService : Application
+    {
+        /// <summary>
+        /// Xamarin needs this handle constructor so the Android runtime can create the Application
+        /// instance.
+        /// </summary>
+        public FirebaseService(IntPtr handle, Android.Runtime.JniHandleOwnership transer)
+            : base(handle, transer)
+        {
+        }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+
+            // THIS METHOD MUST BE PLACED IN OnCreate()
+            Initialize(this, false, true, true);
+
+            // Notification channels exist only from API 26 (Android 8.0), so older versions skip
+            // setting the default channel.
+            if ((int)Build.VERSION.SdkInt >= 26)
+            {
+                DefaultNotificationChannelId = "DefaultChannel";
+                DefaultNotificationChannelName = "General";
+            }
+
+            CrossPushNotification.Current.OnNotificationReceived += (s, p) =>
+            {
+            };
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using SolreLio.Helpers;
+using SolreLio.Modelos;
+
+namespace SolreLio.Servicios
+{
+    public class CorporativosServicio
+    {
+        private string _contenType = "Application/json";
+
+        private string _corporativos = "http://server.asistencia.example:8080/ALBEVO/corporativo/getEmpresasFromApp";
+
+        private HttpClient _client;
+
+        public CorporativosServicio()
+        {
+            _client = new HttpClient();
+        }
+
+        public async Task<List<Corporativos>> Empresas()
+        {
+            try
+            {
+                var parametros = new JObject();
+                parametros.Add("correo", Settings.CorreoIniciado);
+                var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+
+                var response = await _client.PostAsync(_corporativos, contenidoPeticion);
+                //Peticion Http
+                var ContenidoJson = await response.Content.ReadAsStringAsync();
+                var Adapter = new JsonSerializerSettings
+                {
+
+                };
+                //parseo json
+                var Corporativos = JsonConvert.DeserializeObject<List<Corporativos>>(ContenidoJson, Adapter);
+                return Corporativos;
+            }
+            catch (Exception e)
+            {
+                return null;
+            }
+           
+        }
+
+
+    }
+}

@@ -1,0 +1,51 @@
+using SolreLio.Modelos;
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using SolreLio.Helpers;
+
+namespace SolreLio.Servicios
+{
+    internal class DashboardDatosServicio
+    {
+        private string _contentType = "application/json";
+
+        public string _datosDashboard =
+            "http://server.example:8080/ALBEVO/dashboard/getInfo?inicio=" + Settings.FechaInicio + "&fin=" + Settings.FechaFin + "&correo=" + Settings.CorreoIniciado + "&sucursal="+Settings.Idsucursal+"empresa="+Settings.IdCorporativo.ToString();
+
+        private HttpClient _client = new HttpClient();
+        
+        public async Task<DashboardAtributos> DatosDashboard()
+        {
+            
+            try
+            {
+                var jsonResutl = new JObject();
+
+                _datosDashboard = $"http://server.example:8080/ALBEVO/dashboard/getInfo?inicio={Settings.FechaInicio}&fin={Settings.FechaFin}&correo={Settings.CorreoIniciado}&sucursal={Settings.Idsucursal}&empresa={Settings.IdCorporativo.ToString()}";
+
+                
+
+                
+                var response = await _client.PostAsync(_datosDashboard,new StringContent(jsonResutl.ToString(),System.Text.Encoding.UTF8, _contentType));
+
+                var content = await response.Content.ReadAsStringAsync();
+
+                JsonSerializerSettings aner = new JsonSerializerSettings();
+
+                var estus = JsonConvert.DeserializeObject<DashboardAtributos>(content,aner);
+
+                return estus;
+                 
+
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+    }
+}

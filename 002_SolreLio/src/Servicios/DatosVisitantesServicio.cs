@@ -1,0 +1,56 @@
+using SolreLio.Modelos;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using SolreLio.Helpers;
+
+
+namespace SolreLio.Servicios
+{
+    internal class DatosVisitantesServicio
+    {
+        private string _contentType = "application/json";
+        public string _datosVisitantes =
+            "http://server.example:8080/ALBEVO/accesoVisitante/getData?inicio=" + Settings.FechaInicio + "&fin=" + Settings.FechaFin + "&correo=" + Settings.CorreoIniciado + "&sucursal="+Settings.Idsucursal;
+        
+        private string rootImage = "http://server.example:8080/ALBEVO/fotografia/getImage/";
+        
+        private HttpClient _client = new HttpClient();
+        public async Task<List<DatosVisitantesGrupo>> FinDatosVisitantes()
+        {
+            try
+            {
+                var jsonResult = new JObject();
+                jsonResult.Add("inicio", Settings.FechaInicio.ToString());
+                jsonResult.Add("fin", Settings.FechaFin.ToString());
+                jsonResult.Add("sucursal", Settings.Idsucursal);
+
+                _datosVisitantes =
+                    $"http://server.example:8080/ALBEVO/accesoVisitante/getData?inicio={Settings.FechaInicio}&fin={Settings.FechaFin}&correo={Settings.CorreoIniciado}&sucursal={Settings.Idsucursal}";
+
+
+                var response = await _client.PostAsync(_datosVisitantes, new StringContent(jsonResult.ToString(), System.Text.Encoding.UTF8, _contentType));
+                
+                var content = await response.Content.ReadAsStringAsync();
+                
+                JsonSerializerSettings aner = new JsonSerializerSettings();
+                
+                var FindvisitantesVar = JsonConvert.DeserializeObject<List<DatosVisitantesGrupo>>(content, aner);
+                
+                FindvisitantesVar.ForEach(imagen => { imagen.Asistencias.ForEach(asistencia => { asistencia.idImagen = rootImage+asistencia.idImagen; }); });
+
+                System.Console.WriteLine(FindvisitantesVar);
+
+                return FindvisitantesVar;
+            }
+            catch (Exception) { return null; }
+
+            
+        }
+        
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using SolreLio.Helpers;
+using SolreLio.Modelos;
+
+namespace SolreLio.Servicios
+{
+    class SucursalServicio
+    {
+        private string _contenType = "Application/json";
+
+        private string _sucursales = "http://server.asistencia.example:8080/ALBEVO/Sucursal/getSucursalesFromApp";
+
+        private HttpClient _client;
+        public SucursalServicio()
+        {
+            _client = new HttpClient();
+        }
+
+        public async Task<List<Sucursal>> Sucursales()
+        {
+            var parametros = new JObject();
+            parametros.Add("correo", Settings.CorreoIniciado);
+            parametros.Add("empresa", Settings.IdCorporativo);
+            var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+
+            var response = await _client.PostAsync(_sucursales, contenidoPeticion);
+            //Peticion Http
+            var ContenidoJson = await response.Content.ReadAsStringAsync();
+            var Adapter = new JsonSerializerSettings
+            {
+
+            };
+            //parseo json
+            var Sucursales = JsonConvert.DeserializeObject<List<Sucursal>>(ContenidoJson, Adapter);
+            return Sucursales;
+        }
+
+        
+    }
+}

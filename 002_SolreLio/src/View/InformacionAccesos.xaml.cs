@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using SolreLio.Modelos;
+using SolreLio.Servicios;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Globalization;
+using SolreLio.vistasFotosGrandes;
+using SolreLio.Helpers;
+
+namespace SolreLio.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class InformacionAccesos : TabbedPage
+    {
+        private ObservableCollection<ListViewGroup> grouped;
+        private ObservableCollection<ListViweAsitencia> groupedVisitantes;
+        private ObservableCollection<ListViweContratistas> groupedContratistas;
+        private DatosEmpleadoServicio _servicio = new DatosEmpleadoServicio();
+        private DatosVisitantesServicio _servicioVisi = new DatosVisitantesServicio();
+        private DatosContratistasServicio _servicioContratis = new DatosContratistasServicio();
+        private List<ListViewGroup> accesos;
+        private List<Asistencia> acce;
+
+        /// <summary>
+        /// Prefix for employee photo URLs; each record's IdImageUrl is turned from an id into a
+        /// full URL at load time.
+        /// </summary>
+        private string rootImage = "http://server.example:8080/ALBEVO/asistencia/getImage/";
+
+        public InformacionAccesos()
+        {
+            BindingContext = this;
+            InitializeComponent();
+        }
+
+        private async void Handle_Refreshing(object sender, EventArgs e)
+        {
+            VerListaEmpleado.IsRefreshing = true;
+            List<DatosAccesos> ListaEmpleados = await _servicio.FinDatosEmpleado();
+            // Fecha is overwritten with a time-only string, so running these steps twice on the
+            // same objects would fail to parse; each load fetches a fresh list first.
+            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha)));
+            // The filter in Handle_Activated compares against CadenaSeparada, so it must be set
+            // before the list is shown.
+            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.TipoAcceso.CadenaSeparada = FormatoCadena(r.TipoAcceso.name)));
+            // Query string is appended once per load; the id must come straight from the service,
+            // not from a previously built URL.
+            ListaEmpleados.ForEach(imagen => imagen.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = (rootImage + asistencia.IdImageUrl + "?width=360&heigth=200")));
+
+            // Shallow copy: the DatosAccesos objects are shared with ListaEmpleados.
+            List<DatosAccesos> Cuenta = new List<DatosAccesos>(ListaEmpleados);
+
+            // Replaced, not cleared, so the search and filter handlers always work on the latest
+            // load.
+            grouped = new ObservableCollection<ListViewGroup>();
+            foreach (DatosAccesos acceso in Cuenta)
+            {
+                // One group per date, with the group's date used as both the long and short
+                // header.
+                var g = new ListViewGroup { LongName = acceso.Fecha, ShortName = acceso.Fecha };
+
+                foreach (Asistencia acce in acceso.Asistencias)
+                {
+                    g.Add(acce);
+                }
+
+                grouped.Add(g);
+            }
+
+            VerListaEmpleado.ItemsSource = grouped;
+            VerListaEmpleado.IsRefreshing = false;
+        }
+
+        /// <summary>
+        /// Parses with German culture (day.month.year order), e.g. "05.03.2020 14:30:00" gives
+        /// "02:30:00 PM". Throws FormatException on text it cannot parse, which ends the calling
+        /// handler.
+        /// </summary>
+        private string FechaBien(string fecha)
+        {
+            CultureInfo cultura = new CultureInfo("de-DE");
+            DateTime fechaFormato = DateTime.Parse(fecha, cultura);
+
+            Console.WriteLine(fechaFormato.ToString());
+            // Only the 12-hour time is kept; the date lives in the group header.
+            return fechaFormato.ToString("hh:mm:ss tt");
+        }
+        /// <summary>
+        /// Runs each time the page appears, including on return from Fechas or a detail page, and
+        /// reloads the employee list without the refresh indicator.
+        /// </summary>
+        protected override async void OnAppearing()
+        {
+            List<DatosAccesos> ListaEmpleados = await _servicio.FinDatosEmpleado();
+            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha)));
+            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.TipoAcceso.CadenaSeparada=FormatoCadena(r.TipoAcceso.name)));
+            ListaEmpleados.ForEach(imagen => imagen.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = (rootImage + asistencia.IdImageUrl + "?width=360&heigth=200")));
+
+            List<DatosAccesos> Cuenta = new List<DatosAccesos>(ListaEmpleados);
+
+            grouped = new ObservableCollection<ListViewGroup>();
+            foreach (DatosAccesos acceso in Cuenta)
+            {
+                var g = new ListViewGroup { LongName = acceso.Fecha, ShortName = acceso.Fecha };
+
+                foreach (Asistencia acce in acceso.Asistencias)
+                {
+                    g.Add(acce);
+                }
+
+                grouped.Add(g);
+            }
+
+            VerListaEmpleado.ItemsSource = grouped;
+        }
+
+        /// <summary>
+        /// Maps the four meal and shift access names to the labels offered in the filter sheet; any
+        /// other name, such as Entrada or Salida, passes through as it is.
+        /// </summary>
+        private string FormatoCadena(string tipoAcceso)
+        {
+            string tipoAccesoString = "";
+            switch (tipoAcceso)
+            {
+                case "SalidaComer":
+                    if (tipoAcceso == "SalidaComer")
+                    {
+                        tipoAccesoString = "Salida a comer";
+                        Console.WriteLine("Case 1" + tipoAccesoString);
+                    }
+                    break;
+                case "EntradaComer":
+                    if (tipoAcceso=="EntradaComer"){
+                        tipoAccesoString = "Entrada de comer";
+                    }
+                    break;
+                case "SalidaEnTurno":
+                    if (tipoAcceso=="SalidaEnTurno"){
+                        tipoAccesoString = "Salida en turno";
+                    }
+                    break;
+                case "EntradaEnTurno":
+                    if (tipoAcceso=="EntradaEnTurno"){
+                        tipoAccesoString = "Entrada en turno";
+                    }
+                    break;
+                default:
+                    tipoAccesoString = tipoAcceso;
+                    break;
+            }
+            return tipoAccesoString;
+        }
+
+        /// <summary>
+        /// Filters the already loaded groups by name, case-insensitively, keeping each date header
+        /// and dropping dates with no matches. Empty text restores the full list.
+        /// </summary>
+        private async void SearchBar_Empleados(object sender, TextChangedEventArgs e)
+        {
+            var acceee = await _servicio.FinDatosEmpleado();
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                VerListaEmpleado.ItemsSource = grouped;
+            }
+            else
+            {
+                ObservableCollection<ListViewGroup> listaEmpleados = new ObservableCollection<ListViewGroup>();
+                // grouped must have been set by OnAppearing or a refresh before typing, or this
+                // loop has nothing to iterate.
+                foreach (ListViewGroup fechasRevel in grouped)
+                {
+                    var asisEmple = new ListViewGroup { LongName = fechasRevel.LongName, ShortName = fechasRevel.ShortName };
+                    foreach (Asistencia empleado in fechasRevel)
+                    {
+                        if (empleado.NombreCompleto.ToLower().Contains(e.NewTextValue.ToLower()))
+                        {
+                            asisEmple.Add(empleado);
+                        }
+                    }
+                    // Dates without any matching person are left out rather than shown as empty
+                    // headers.
+                    if (asisEmple.Count != 0)
+                    {
+                        listaEmpleados.Add(asisEmple);
+                    }
+                }
+                VerListaEmpleado.ItemsSource = listaEmpleados;
+            }
+        }
+
+        private async void SearchBar_Visitantes(object sender, TextChangedEventArgs e)
+        {
+            var ListaV = await _servicioVisi.FinDatosVisitantes();
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                VerLista.ItemsSource = groupedVisitantes;
+            }
+            else
+            {
+                ObservableCollection<ListViweAsitencia> listaVisi = new ObservableCollection<ListViweAsitencia>();
+                // Iterates groupedVisitantes, the collection the search uses for the visitor tab.
+                foreach (ListViweAsitencia dt in groupedVisitantes)
+                {
+                    var tipoVisi = new ListViweAsitencia { FechaVisitante = dt.FechaVisitante, FechaShortVisi = dt.FechaShortVisi };
+                    foreach (DatosVisitantes emple in dt)
+                    {
+                        if (emple.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
+                        {
+                            tipoVisi.Add(emple);
+                        }
+                    }
+                    if (tipoVisi.Count != 0)
+                    {
+                        listaVisi.Add(tipoVisi);
+                    }
+                }
+                VerLista.ItemsSource = listaVisi;
+            }
+        }
+
+        private async void SearchBar_Contratista(object sender, TextChangedEventArgs e)
+        {
+            var ListaC = await _servicioContratis.DatosContratistasFinal();
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                VerListaContratis.ItemsSource = groupedContratistas;
+            }
+            else
+            {
+                ObservableCollection<ListViweContratistas> listaContratis = new ObservableCollection<ListViweContratistas>();
+
+                // Iterates groupedContratistas, the collection the search uses for the contractor
+                // tab.
+                foreach (ListViweContratistas dt2 in groupedContratistas)
+                {
+                    var tipoContratis = new ListViweContratistas { FechaContratistas = dt2.FechaContratistas, FechaShorContra = dt2.FechaShorContra };
+                    foreach (DatosContratistas empleado2 in dt2)
+                    {
+                        if (empleado2.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
+                        {
+                            tipoContratis.Add(empleado2);
+                        }
+                    }
+                    if (tipoContratis.Count != 0)
+                    {
+                        listaContratis.Add(tipoContratis);
+                    }
+                }
+                VerListaContratis.ItemsSource = listaContratis;
+            }
+        }
+
+        /// <summary>
+        /// Clears the current groups before opening the date picker. Both branches push the same
+        /// page.
+        /// </summary>
+        private void ToolbarItem_Clicked(object sender, EventArgs e)
+        {
+            if (grouped!=null)
+            {
+                grouped.Clear();
+                Navigation.PushAsync(new Fechas());
+            }
+            else
+            {
+                Navigation.PushAsync(new Fechas());
+            }     
+        }
+
+        private void Verfoto_Empleado(object sender, SelectedItemChangedEventArgs e)
+        {
+            // The selected employee's id is stored in Settings so the details page can read it
+            // alongside the constructor arguments.
+            Settings.IdEmpleado = string.Empty;
+            Asistencia empleados = (Asistencia)e.SelectedItem;
+            Settings.IdEmpleado = empleados.EmpleadoId;
+
+            Navigation.PushAsync(new InformacionDetallada_Empleado(empleados.NombreCompleto, empleados.EmpleadoId ));
+        }
+
+        private void VerLista_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            DatosVisitantes visitantes = (DatosVisitantes)e.SelectedItem;
+            Navigation.PushAsync(new FotoGrande(visitantes.idImagen));
+        }
+
+        private void VerListaContratis_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            DatosContratistas contratis = (DatosContratistas)e.SelectedItem;
+            Navigation.PushAsync(new FotoGrande(contratis.idImagen));
+
+        }
+
+        private async void Handle_Activated(object sender, EventArgs e)
+        {
+            var toolbarItem = (ToolbarItem)sender;
+            // The options must match CadenaSeparada values exactly; "Entrada" and "Salida" rely on
+            // the pass-through in FormatoCadena.
+            string action = await this.DisplayActionSheet("seleccione", "cancelar", null, "Todos", "Entrada", "Salida", "Salida a comer", "Entrada de comer", "Salida en turno", "Entrada en turno");
+
+            Console.WriteLine("Action: " + action);
+           
+            accesos = new List<ListViewGroup>();
+            acce = new List<Asistencia>();
+
+            ObservableCollection<ListViewGroup> asistenciasAgrupadas = new ObservableCollection<ListViewGroup>();
+            
+            if (action != "Todos" && action != "cancelar" && action != null)
+            {
+               // Keeps only the dates that contain at least one record of the chosen type.
+               asistenciasAgrupadas = new ObservableCollection<ListViewGroup>(grouped.Where(g => g.Any(n => action.Equals(n.TipoAcceso.CadenaSeparada))));
+
+                for (int i = 0; i < asistenciasAgrupadas.Count; i++)
+                {
+                    var d = asistenciasAgrupadas[i];
+
+                    var aux = d.Where(n => action.Equals(n.TipoAcceso.CadenaSeparada)).ToList();
+
+                    // A new group is built so the original groups in grouped keep all their
+                    // records and can be shown again unfiltered.
+                    asistenciasAgrupadas[i] = new ListViewGroup { LongName = d.LongName, ShortName = d.ShortName };
+
+                    aux.ForEach(a => asistenciasAgrupadas[i].Add(a));
+                }
+            }
+            else
+            {
+               // Shows the same collection the search handler uses when its text is empty.
+               asistenciasAgrupadas = grouped;
+            }
+
+            VerListaEmpleado.ItemsSource = asistenciasAgrupadas;            
+        }
+    }
+}

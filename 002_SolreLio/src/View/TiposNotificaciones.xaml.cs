@@ -1,0 +1,94 @@
+using System;
+using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using Plugin.DeviceInfo;
+using SolreLio.Helpers;
+using SolreLio.Modelos;
+using SolreLio.Servicios;
+using Xamarin.Forms;
+
+namespace SolreLio.View
+{
+    public partial class TiposNotificaciones : ContentPage
+    {
+
+
+        NotificacionServicioDatos _servicio = new NotificacionServicioDatos();
+        public TiposNotificaciones()
+        {
+            InitializeComponent();
+            valores();
+        }
+        async void valores(){
+           Notificacion tip = await _servicio.InformacionDatosNotificacion();
+            if(tip!=null){
+            Switchfaltas.IsToggled = tip.faltas;
+            switchRetardos.IsToggled = tip.retardos;
+            switchxcodigo.IsToggled = tip.porCodigo;
+            switchMNpersonal.IsToggled = tip.monitoreoPersonal;
+            noVersion.Text = Plugin.DeviceInfo.CrossDeviceInfo.Current.AppVersion;
+            }
+        }
+        protected override void OnAppearing()
+        {
+
+            switchRetardos.Toggled += (sender, args) =>
+            {
+                enviarValoresbool();
+                Console.WriteLine("");
+            };
+    
+            Switchfaltas.Toggled+= (sender, args) =>
+            {
+                enviarValoresbool();
+                Console.WriteLine("");
+            };
+            switchxcodigo.Toggled += (sender, args) =>
+            {
+                enviarValoresbool();
+                Console.WriteLine("");
+            };
+            switchMNpersonal.Toggled += (sender, args) =>
+            {
+                enviarValoresbool();
+                Console.WriteLine("");
+            };
+
+            base.OnAppearing();
+        }
+
+        public async void enviarValoresbool()
+        {   
+            using (var client = new HttpClient())
+            {
+                Notificacion _tipo = new Notificacion
+                {
+                    correo = Settings.CorreoIniciado,
+                    faltas = Switchfaltas.IsToggled,
+                    retardos = switchRetardos.IsToggled,
+                    porCodigo = switchxcodigo.IsToggled,
+                    monitoreoPersonal = switchMNpersonal.IsToggled
+                    
+                };
+
+                var response = await client.PostAsync($"http://api.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil", new StringContent(JsonConvert.SerializeObject(_tipo), Encoding.UTF8, "application/json"));
+                Console.WriteLine("si paso");
+  
+
+                if (response.IsSuccessStatusCode)
+                {
+                    Console.WriteLine("Stoy aki");
+
+                }
+            }
+
+
+
+        }
+
+    }
+}

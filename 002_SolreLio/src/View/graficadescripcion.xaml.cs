@@ -1,0 +1,51 @@
+using Newtonsoft.Json;
+using SolreLio.Modelos;
+using SolreLio.Servicios;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SolreLio.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class graficadescripcion : ContentPage
+    {
+        private DatosEmpleadoServicio _servicio = new DatosEmpleadoServicio();
+        private InformacionChecadorServicio _servicioChe = new InformacionChecadorServicio();
+        private DashboardDatosServicio _servicioDashboard = new DashboardDatosServicio();
+
+        public graficadescripcion()
+        {
+            // Set before InitializeComponent so XAML bindings without their own context resolve
+            // against this page.
+            this.BindingContext = this;
+            InitializeComponent();
+            Asistentes();
+            datosGrafica();
+        }
+
+        public async void datosGrafica()
+        {
+            DashboardAtributos dashboard = await _servicioDashboard.DatosDashboard();
+            // Replaces the ColumnSeries source bound in XAML to a fresh DashboardAtributos, so the
+            // chart shows only the data returned by the service.
+            aki.ItemsSource = dashboard.PuntosGrafica;
+        }
+
+        public async void Asistentes()
+        {
+            List<Checadores> checador = await _servicioChe.TipoChecador();
+            // Only checadores whose estado is exactly "Activo" are listed; a null estado throws
+            // here.
+            checador = checador.Where(a => a.estado.Equals("Activo")).ToList();
+            ListCheca.ItemsSource = checador;
+
+            // Employee access records load only after the checador list has been fetched and
+            // bound.
+            List<DatosAccesos> llenar = await _servicio.FinDatosEmpleado();
+            ListView.ItemsSource = llenar;
+        }
+    }
+}
