@@ -23,7 +23,7 @@ namespace SolreLio
         /// </summary>
         void Handle_Tapped(object sender, System.EventArgs e)
         {
-            Navigation.PushAsync(new View.InformacionAcceso());
+            Navigation.PushAsync(new View.InformacionAccesos());
         }
 
         void Handle_Tapped_1(object sender, System.EventArgs e)

@@ -43,7 +43,7 @@ namespace SolreLio
             {
                 new Menus{MenuTitle="Inicio", MenuDetail="Mi perfil",icon="house"},
                 new Menus{Page= new PaginaInicio() ,MenuTitle="Indicadores", MenuDetail="Mi perfil",icon="indicador"},
-                new Menus{Page=new InformacionAcceso() ,MenuTitle="Accesos", MenuDetail="Mi perfil",icon="accesos"},
+                new Menus{Page=new InformacionAccesos() ,MenuTitle="Accesos", MenuDetail="Mi perfil",icon="accesos"},
                 new Menus{Page= new DetalleRetardoEmpleado()  ,MenuTitle="Retardos", MenuDetail="Mensajes", icon="relojretardo"},
                 new Menus{Page= new DetalleChecadores() ,MenuTitle="Checadores", MenuDetail="Contactos",icon="checador"},
                  new Menus{Page= new DetalleEmpleados() ,MenuTitle="Personal", MenuDetail="Contactos",icon="AusePresent"},

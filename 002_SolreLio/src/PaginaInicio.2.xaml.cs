@@ -1,18 +1,9 @@
 using Xamarin.Forms;
-using static SolreLio.DashboardViewModel;
 
 namespace SolreLio
 {
     public partial class PaginaInicio : ContentPage
     {
-        public PaginaInicio()
-        {
-            InitializeComponent();
-            // Cells are built in code by a factory, so each list row gets its own fresh set of
-            // views and bindings.
-            ListCheca.ItemTemplate = new DataTemplate(CrearCeldaChecador);
-        }
-
         ViewCell CrearCeldaChecador()
         {
             var nombre = new Label();

@@ -28,6 +28,9 @@ namespace SolreLio
             {
                 this.BindingContext = this;
                 InitializeComponent();
+                // Cells are built in code by a factory, so each list row gets its own fresh set of
+                // views and bindings.
+                ListCheca.ItemTemplate = new DataTemplate(CrearCeldaChecador);
             }
         }
         protected override async void OnAppearing()

@@ -5,11 +5,21 @@ namespace SolreLio
 {
     public class ValidatableObject<T> : ViewModels.BaseViewModel
     {
-        public T Value { get; set; }
-        readonly System.Action propertyChangedCallback;
+        T value;
         /// <summary>
-        /// Nothing shown calls this, so assigning Value raises no callback.
+        /// Each assignment runs the callback and tells the view that IsValid may have changed.
         /// </summary>
+        public T Value
+        {
+            get => value;
+            set
+            {
+                this.value = value;
+                OnValueChanged();
+                OnPropertyChanged(nameof(IsValid));
+            }
+        }
+        readonly System.Action propertyChangedCallback;
         void OnValueChanged()
         {
             propertyChangedCallback?.Invoke();

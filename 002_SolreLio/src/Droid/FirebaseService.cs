@@ -2,16 +2,9 @@ using System;
 
 using Android.App;
 using Android.Content;
-using Android.Media;
 using Android.OS;
-using Android.Support.V4.App;
-using Android.Text;
-using Android.Text.Style;
-using Android.Widget;
 using Plugin.PushNotification;
 using Plugin.PushNotification.Abstractions;
-using SolreLio.Common;
-using SolreLio.Common.Interface;
 using static Plugin.PushNotification.PushNotificationManager;
 
 namespace SolreLio.Droid

@@ -54,4 +54,47 @@ namespace SolreLio.MarkupExtension
             return this;
         }
     }
+
+    internal class MarkupChecadorEstatusFecha : IValueConverter, IMarkupExtension
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // fechaUltimaSincronizacion llega como "dd.MM.yyyy HH:mm:ss"; pasadas 24 horas solo se
+            // muestran los dias, si no horas y minutos, como en DetalleEmpleados.
+            TimeSpan transcurrido = DateTime.Now.Subtract(DateTime.Parse((string)value, new CultureInfo("de-DE")));
+            if (transcurrido.TotalHours > 24)
+                return transcurrido.Days + " Día(s)";
+            return transcurrido.Hours + "Hrs " + transcurrido.Minutes + "Min";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+
+        public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return this;
+        }
+    }
+
+    internal class MarkupEstatuss : IValueConverter, IMarkupExtension
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if ((bool)value)
+                return "Validado";
+            return "No validado";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (string)value == "Validado";
+        }
+
+        public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return this;
+        }
+    }
 }

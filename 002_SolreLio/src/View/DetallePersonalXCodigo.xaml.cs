@@ -1,4 +1,3 @@
-using CarouselView.FormsPlugin.Abstractions;
 using SolreLio.Modelos;
 using SolreLio.Servicios;
 using SolreLio.vistasNoconexion;

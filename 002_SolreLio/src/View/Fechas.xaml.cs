@@ -54,7 +54,7 @@ namespace SolreLio.View
         {
             listaDeparta.Items.Clear();
             empresas.Title = Helpers.Settings.Nombrecorporativo;
-            lista.Title = Helpers.Settings.Nombresucursal;
+            this.lista.Title = Helpers.Settings.Nombresucursal;
             listaDeparta.Title = Helpers.Settings.NombreDepartamento;
            
             List<Corporativos> Empresas = await _servicioCorpo.Empresas();

@@ -4,21 +4,13 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SolreLio.View
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class InformacionAccesos : TabbedPage
 	{
-		public InformacionAccesos ()
-		{
-			InitializeComponent ();
-		}
-
 		private DataTemplate PlantillaAcceso
 		{
 			// Builds a new template on each read; the template calls CrearCeldaAcceso to create

@@ -4,13 +4,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using LeoJHarris.FilePicker;
 using SolreLio.Modelos;
-using SolreLio.Servicio;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SolreLio.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InformacionAccesos : TabbedPage
     {
         protected override async void OnAppearing()

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 using Autofac;
-using SolreLio.ViewModel;
-using SolreLio.Library;
-using SolreLio.Library.Services;
 
 namespace SolreLio.View
 {

@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace SolreLio.View {
 	public partial class InformacionAccesos : global::Xamarin.Forms.TabbedPage {
 

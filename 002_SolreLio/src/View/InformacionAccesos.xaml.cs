@@ -34,6 +34,17 @@ namespace SolreLio.View
         {
             BindingContext = this;
             InitializeComponent();
+            VerListaEmpleado.ItemTemplate = new DataTemplate(CreateAccesoCell);
+            VerListaEmpleado.GroupHeaderTemplate = PlantillaFecha();
+            VerLista.ItemTemplate = CreateAccesoTemplate();
+            VerLista.GroupHeaderTemplate = CreateFechaVisitanteTemplate();
+            VerListaContratis.ItemTemplate = PlantillaAcceso;
+            VerListaContratis.GroupHeaderTemplate = new DataTemplate(() => new bg { parentValues = new object[] { this } }.LoadDataTemplate());
+        }
+
+        private sealed partial class bg
+        {
+            internal object[] parentValues;
         }
 
         private async void Handle_Refreshing(object sender, EventArgs e)
@@ -88,35 +99,6 @@ namespace SolreLio.View
             // Only the 12-hour time is kept; the date lives in the group header.
             return fechaFormato.ToString("hh:mm:ss tt");
         }
-        /// <summary>
-        /// Runs each time the page appears, including on return from Fechas or a detail page, and
-        /// reloads the employee list without the refresh indicator.
-        /// </summary>
-        protected override async void OnAppearing()
-        {
-            List<DatosAccesos> ListaEmpleados = await _servicio.FinDatosEmpleado();
-            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha)));
-            ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.TipoAcceso.CadenaSeparada=FormatoCadena(r.TipoAcceso.name)));
-            ListaEmpleados.ForEach(imagen => imagen.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = (rootImage + asistencia.IdImageUrl + "?width=360&heigth=200")));
-
-            List<DatosAccesos> Cuenta = new List<DatosAccesos>(ListaEmpleados);
-
-            grouped = new ObservableCollection<ListViewGroup>();
-            foreach (DatosAccesos acceso in Cuenta)
-            {
-                var g = new ListViewGroup { LongName = acceso.Fecha, ShortName = acceso.Fecha };
-
-                foreach (Asistencia acce in acceso.Asistencias)
-                {
-                    g.Add(acce);
-                }
-
-                grouped.Add(g);
-            }
-
-            VerListaEmpleado.ItemsSource = grouped;
-        }
-
         /// <summary>
         /// Maps the four meal and shift access names to the labels offered in the filter sheet; any
         /// other name, such as Entrada or Salida, passes through as it is.

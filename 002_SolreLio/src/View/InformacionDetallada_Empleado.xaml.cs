@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using SolreLio.Servicios;
 using SolreLio.Modelos;
-using SolreLio.ViewModel;
 using SolreLio.vistasFotosGrandes;
 namespace SolreLio.View
 {

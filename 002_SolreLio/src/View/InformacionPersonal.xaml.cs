@@ -1,5 +1,4 @@
 using System;
-using SolreLio.Controls;
 using SolreLio.Helpers;
 using SolreLio.Modelos;
 using SolreLio.Servicios;

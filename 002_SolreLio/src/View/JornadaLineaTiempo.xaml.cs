@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using SolreLio.Modelos;
-using SolreLio.ViewModel;
 using SolreLio.vistasFotosGrandes;
 using Xamarin.Forms;
 using System.Globalization;

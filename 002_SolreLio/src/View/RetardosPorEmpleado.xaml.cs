@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using SolreLio.Controls;
 using SolreLio.Helpers;
 using SolreLio.Modelos;
 using SolreLio.Servicios;

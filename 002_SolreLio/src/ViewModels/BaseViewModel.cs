@@ -14,5 +14,10 @@ namespace SolreLio.ViewModels
             protected set;
         }
 
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
     }
 }

@@ -40,11 +40,11 @@ namespace SolreLio.ViewModels
             this.navigationService = navigationService;
 
             LoginCmd = new Command(async () => await Login(), () => Email.IsValid && Password.IsValid && !IsBusy);
-            Email = new ValidatableObject<string>(propChangedCallBack)
+            Email = new ValidatableObject<string>(propChangedCallBack, new EmailValidator())
             {
                 Value = "",
             };
-            Password = new ValidatableObject<string>(propChangedCallBack)
+            Password = new ValidatableObject<string>(propChangedCallBack, new PasswordValidator())
             {
                 Value = "",
             };

@@ -1,0 +1,6 @@
+namespace SolreLio.ViewModels
+{
+    public class HomeViewModel : BaseViewModel
+    {
+    }
+}
