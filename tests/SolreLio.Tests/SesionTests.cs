@@ -57,7 +57,7 @@ namespace SolreLio.Tests
             var corporativo = await EsperarPagina<Corporativo>();
             var empresas = Vista<Picker>(corporativo, "empresas");
             await Esperar(() => empresas.Items.Count > 0, "las empresas");
-            Assert.Equal(new[] { "Grupo Norte", "Comercial Sur" }, empresas.Items);
+            Assert.Equal(new[] { "Solrelio Norte", "Solrelio Sur" }, empresas.Items);
             Assert.NotEqual("", Settings.Tokenusuario);
             Assert.Equal(Entorno.Correo, Settings.CorreoIniciado);
             Assert.Equal("Todas", Settings.Nombresucursal);

@@ -63,7 +63,9 @@ namespace Plataforma
             return respuesta.IsSuccessStatusCode ? await respuesta.Content.ReadAsStreamAsync() : null;
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        // The app's own storage (Forms keeps its image cache there): a folder beside the Properties file.
+        public IIsolatedStorageFile GetUserStoreForApplication() =>
+            new Almacen(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlataformaForms.ArchivoPropiedades)), "almacen"));
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[abrir] " + uri);
 
@@ -74,6 +76,21 @@ namespace Plataforma
 
         // Nothing is drawn: views have no size of their own.
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+    }
+
+    class Almacen : IIsolatedStorageFile
+    {
+        readonly string raiz;
+        public Almacen(string raiz) => this.raiz = raiz;
+        string Ruta(string ruta) => Path.Combine(raiz, ruta);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Ruta(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Ruta(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Ruta(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Ruta(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Ruta(path), mode, access, share));
     }
 
     // Animation clock: about 60 ticks a second while something animates.
