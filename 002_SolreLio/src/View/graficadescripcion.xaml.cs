@@ -45,7 +45,8 @@ namespace SolreLio.View
             // Employee access records load only after the checador list has been fetched and
             // bound.
             List<DatosAccesos> llenar = await _servicio.FinDatosEmpleado();
-            ListView.ItemsSource = llenar;
+            // The answer is grouped per day; the list's cells show the accesses themselves.
+            ListView.ItemsSource = llenar.SelectMany(d => d.Asistencias).ToList();
         }
     }
 }
