@@ -152,6 +152,7 @@ namespace SolreLio.View
             lista2[0].Departamentos.Add(new DepartaModel { id = "", nombre = "Todos" });
 
             sucursales = new List<Sucursal>();
+            departamentos = new List<DepartaModel>();
             this.lista.Items.Clear();
             this.listaDeparta.Items.Clear();
             foreach (Sucursal item in lista2)
@@ -165,6 +166,7 @@ namespace SolreLio.View
 
                 foreach (var depa in item.Departamentos)
                 {
+                    departamentos.Add(depa);
                     listaDeparta.Items.Add(depa.nombre);
                     listaDeparta.Title = "Todos";
                     Helpers.Settings.NombreDepartamento = (string)listaDeparta.Title;
