@@ -21,8 +21,6 @@ namespace SolreLio.Tests
 
         public AccesosTests(Entorno entorno) => this.entorno = entorno;
 
-        static string Dia(int dias) => DateTime.Today.AddDays(dias).ToString("dd-MM-yyyy");
-
         static string Hora(int h, int m) => DateTime.Today.AddHours(h).AddMinutes(m).ToString("hh:mm:ss tt");
 
         static object Valor(object o, string propiedad) => o.GetType().GetProperty(propiedad).GetValue(o);

@@ -21,18 +21,9 @@ namespace SolreLio.Tests
 
         public EmpleadoTests(Entorno entorno) => this.entorno = entorno;
 
-        static string Dia(int dias) => DateTime.Today.AddDays(dias).ToString("dd-MM-yyyy");
-
-        static string[] Textos(Element elemento) => Descendientes<Label>(elemento).Select(l => l.Text).ToArray();
-
-        static void Tocar(Xamarin.Forms.View vista) => vista.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(vista);
-
         // The tappable card of the page whose title is this text.
         static Xamarin.Forms.View Tarjeta(Page pagina, string titulo) =>
             Descendientes<StackLayout>(pagina).First(s => s.GestureRecognizers.Any() && Textos(s).Contains(titulo));
-
-        static void Boton(Page pagina, string texto) =>
-            ((IButtonController)Descendientes<Button>(pagina).First(b => b.Text == texto)).SendClicked();
 
         /// <summary>From the start: Accesos (range desde..today), then the first access of this employee.</summary>
         async Task<InformacionDetallada_Empleado> AbrirDetalle(string nombre, int desde = 0)
@@ -85,8 +76,8 @@ namespace SolreLio.Tests
                 (() => Tocar(Tarjeta(detalle, "Jornada")), typeof(JornadaLineaTiempo)),
                 (() => Tocar(Tarjeta(detalle, "Retardos")), typeof(RetardosPorEmpleado)),
                 (() => Tocar(Tarjeta(detalle, "Información personal")), typeof(InformacionPersonal)),
-                (() => Boton(detalle, "Permisos"), typeof(Permisos)),
-                (() => Boton(detalle, "Avisos"), typeof(Avisos)),
+                (() => PulsarTexto(detalle, "Permisos"), typeof(Permisos)),
+                (() => PulsarTexto(detalle, "Avisos"), typeof(Avisos)),
                 (() => Tocar(Descendientes<Image>(detalle).First()), typeof(FotoGrande)),
             };
             foreach (var (toque, pagina) in toques)
@@ -106,10 +97,10 @@ namespace SolreLio.Tests
             var esperados = new[] { "Ana Lopez Ruiz", "1990-04-12", "Femenino", "Calle Uno 10", "5551000001", "ana.lopez@solrelio.example" };
             await Esperar(() => esperados.All(Textos(pagina).Contains), string.Join(", ", esperados));
 
-            Boton(pagina, "Llamar");
+            PulsarTexto(pagina, "Llamar");
             Vista<Entry>(pagina, "Subject").Text = "Horario";
             Vista<Editor>(pagina, "Body").Text = "Favor de pasar a oficina";
-            Boton(pagina, "Enviar correo");
+            PulsarTexto(pagina, "Enviar correo");
             var salida = entorno.Salida();
             Assert.Contains("[llamada] 5551000001", salida);
             Assert.Contains("[correo] ana.lopez@solrelio.example | Horario | Favor de pasar a oficina", salida);
@@ -120,7 +111,7 @@ namespace SolreLio.Tests
         {
             var pagina = await Abrir<InformacionPersonal>(d => Tocar(Tarjeta(d, "Información personal")), "Carla Hernandez Soto");
             await Esperar(() => Textos(pagina).Contains("carla.hernandez@solrelio.example"), "los datos");
-            Boton(pagina, "Llamar");
+            PulsarTexto(pagina, "Llamar");
             var salida = await Esperar(() => entorno.Salida() is var s && s.Contains("[alerta]") ? s : null, "la alerta");
             Assert.Contains("[alerta] Alerta | Sin Numero | OK", salida);
             Assert.DoesNotContain("[llamada]", salida);
@@ -165,7 +156,7 @@ namespace SolreLio.Tests
             Tocar(Descendientes<StackLayout>(pagina).First(s => s.GestureRecognizers.Any()));
             var fechas = await EsperarPagina<FechasRetardosEmpleado>();
             Vista<DatePicker>(fechas, "startDatePicker").Date = DateTime.Today.AddDays(-7);
-            Boton(fechas, "Aceptar");
+            PulsarTexto(fechas, "Aceptar");
             Assert.Equal(new[] { Dia(-1), Dia(-6) }, await Esperar(() => Visible() == pagina && Dias(lista).Count == 2 ? Dias(lista) : null, "el rango nuevo"));
             Assert.Equal((Dia(-7), Dia(0)), (Settings.FechaInicioRetardo, Settings.FechaFinRetardo));
 
@@ -180,19 +171,19 @@ namespace SolreLio.Tests
         [InlineData("Archivo", "pdf")]
         public async Task UnPermisoConSuArchivoLlegaAlServidor(string origen, string extension)
         {
-            var pagina = await Abrir<Permisos>(d => Boton(d, "Permisos"));
+            var pagina = await Abrir<Permisos>(d => PulsarTexto(d, "Permisos"));
             Assert.Equal(Entorno.Correo, Vista<Label>(pagina, "Autoriza").Text);
             var archivo = Path.Combine(Path.GetTempPath(), "permiso-" + Guid.NewGuid().ToString("N") + ".pdf");
             File.WriteAllBytes(archivo, new byte[] { 0x25, 0x50, 0x44, 0x46, 1, 2, 3 });
             Console.SetIn(new StringReader(archivo + "\n"));
-            Boton(pagina, origen);
+            PulsarTexto(pagina, origen);
             var nombre = await Esperar(() => Vista<Label>(pagina, "miArchivo").Text, "el nombre del archivo");
             Assert.EndsWith("." + extension, nombre);
 
             Vista<Picker>(pagina, "picker").SelectedIndex = 1;
             Vista<Editor>(pagina, "textoEscrito").Text = "Cita medica";
             var antes = entorno.Almacen.Permisos.Count;
-            Boton(pagina, "Enviar");
+            PulsarTexto(pagina, "Enviar");
             await Esperar(() => entorno.Salida().Contains("[alerta] alerta | Datos enviado correctamente"), "la alerta de éxito");
 
             var permiso = entorno.Almacen.Permisos[antes];
@@ -211,11 +202,11 @@ namespace SolreLio.Tests
         [InlineData(0, "")]
         public async Task UnPermisoSinTipoOSinMotivoAvisaCamposVacios(int tipo, string motivo)
         {
-            var pagina = await Abrir<Permisos>(d => Boton(d, "Permisos"));
+            var pagina = await Abrir<Permisos>(d => PulsarTexto(d, "Permisos"));
             Vista<Picker>(pagina, "picker").SelectedIndex = tipo;
             Vista<Editor>(pagina, "textoEscrito").Text = motivo;
             var antes = entorno.Almacen.Permisos.Count;
-            Boton(pagina, "Enviar");
+            PulsarTexto(pagina, "Enviar");
             await Esperar(() => entorno.Salida().Contains("| Campos vacios | cerrar"), "Campos vacios");
             Assert.Equal(antes, entorno.Almacen.Permisos.Count);
         }
@@ -233,7 +224,7 @@ namespace SolreLio.Tests
         [Fact]
         public async Task UnAvisoLlegaAlServidorConSusFechasYHoras()
         {
-            var pagina = await Abrir<Avisos>(d => Boton(d, "Avisos"));
+            var pagina = await Abrir<Avisos>(d => PulsarTexto(d, "Avisos"));
             var antes = entorno.Almacen.Avisos.Count;
             await Aviso(pagina, 0, new TimeSpan(9, 0, 0), new TimeSpan(17, 30, 0), "Junta a las 9");
             await Esperar(() => entorno.Salida().Contains("[alerta] alerta | Datos enviado correctamente"), "la alerta de éxito");
@@ -247,7 +238,7 @@ namespace SolreLio.Tests
         [Fact]
         public async Task UnAvisoSinTextoOConHorasAlRevesEnUnDiaSeRechazaYEntreDiasNo()
         {
-            var pagina = await Abrir<Avisos>(d => Boton(d, "Avisos"));
+            var pagina = await Abrir<Avisos>(d => PulsarTexto(d, "Avisos"));
             var antes = entorno.Almacen.Avisos.Count;
             await Aviso(pagina, 0, new TimeSpan(9, 0, 0), new TimeSpan(17, 0, 0), "");
             await Esperar(() => entorno.Salida().Contains("| Campo vacios | OK"), "Campo vacios");

@@ -120,6 +120,45 @@ namespace SolreLio.Tests
             }
         }
 
+        public static string Dia(int dias) => DateTime.Today.AddDays(dias).ToString("dd-MM-yyyy");
+
+        /// <summary>The range as day offsets from today.</summary>
+        public static void Rango(int desde, int hasta)
+        {
+            Settings.FechaInicio = Dia(desde);
+            Settings.FechaFin = Dia(hasta);
+        }
+
+        public static System.Collections.Generic.List<string> Textos(Element elemento) => Descendientes<Label>(elemento).Select(l => l.Text).ToList();
+
+        public static void Tocar(Xamarin.Forms.View vista)
+        {
+            foreach (var gesto in vista.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                gesto.SendTapped(vista);
+        }
+
+        /// <summary>Taps the first view with a tap gesture that holds a label of this text or an image of this file.</summary>
+        public static void Tocar(Element pagina, string texto) =>
+            Tocar(Descendientes<Xamarin.Forms.View>(pagina).First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+                && Descendientes<Element>(v).Any(d => (d as Label)?.Text == texto || ((d as Image)?.Source as FileImageSource)?.File == texto)));
+
+        public static void PulsarTexto(Element pagina, string texto) =>
+            ((IButtonController)Descendientes<Button>(pagina).First(b => b.Text == texto)).SendClicked();
+
+        /// <summary>Points the app's proxy at a closed port while the action runs: the server is down.</summary>
+        public static async Task ConServidorParado(Func<Task> accion)
+        {
+            var proxy = (WebProxy)HttpClient.DefaultProxy;
+            var url = proxy.Address;
+            var libre = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            libre.Start();
+            var puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
+            libre.Stop();
+            proxy.Address = new Uri("http://127.0.0.1:" + puerto);
+            try { await accion(); }
+            finally { proxy.Address = url; }
+        }
+
         public static void Pulsar(Element pagina, string nombre) =>
             ((IButtonController)Vista<Button>(pagina, nombre)).SendClicked();
 

@@ -23,26 +23,6 @@ namespace SolreLio.Tests
 
         public IndicadoresTests(Entorno entorno) => this.entorno = entorno;
 
-        internal static string Dia(int desplazamiento) => DateTime.Today.AddDays(desplazamiento).ToString("dd-MM-yyyy");
-
-        internal static void Rango(int desde, int hasta)
-        {
-            Settings.FechaInicio = Dia(desde);
-            Settings.FechaFin = Dia(hasta);
-        }
-
-        /// <summary>Taps the first view with a tap gesture that holds a label of this text or an image of this file.</summary>
-        internal static void Tocar(Element pagina, string texto)
-        {
-            var vista = Descendientes<Xamarin.Forms.View>(pagina).First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
-                && Descendientes<Element>(v).Any(d => (d as Label)?.Text == texto || ((d as Image)?.Source as FileImageSource)?.File == texto));
-            foreach (var gesto in vista.GestureRecognizers.OfType<TapGestureRecognizer>())
-                gesto.SendTapped(vista);
-        }
-
-        internal static void PulsarTexto(Element pagina, string texto) =>
-            ((IButtonController)Descendientes<Button>(pagina).First(b => b.Text == texto)).SendClicked();
-
         /// <summary>The cell the list's template makes for this item, as the platform would.</summary>
         internal static Cell Celda(ListView lista, object item)
         {
@@ -50,8 +30,6 @@ namespace SolreLio.Tests
             celda.BindingContext = item;
             return celda;
         }
-
-        internal static List<string> Textos(Element elemento) => Descendientes<Label>(elemento).Select(l => l.Text).ToList();
 
         /// <summary>Adds accesses to the server's data for one test.</summary>
         internal static IDisposable ConAccesos(Entorno entorno, IEnumerable<Acceso> accesos)
@@ -191,21 +169,12 @@ namespace SolreLio.Tests
         [Fact]
         public async Task ConElServidorParadoIndicadoresAbreServerNoActivo()
         {
-            var escucha = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            escucha.Start();
-            var cerrado = "http://127.0.0.1:" + ((IPEndPoint)escucha.LocalEndpoint).Port;
-            escucha.Stop();
             entorno.AbrirConSesion(0);
-            HttpClient.DefaultProxy = new WebProxy(cerrado);
-            try
+            await ConServidorParado(async () =>
             {
                 Tocar(Visible(), "Indicadores");
                 await EsperarPagina<ServerNoActivo>();
-            }
-            finally
-            {
-                HttpClient.DefaultProxy = new WebProxy(entorno.Url);
-            }
+            });
         }
 
         [Fact]

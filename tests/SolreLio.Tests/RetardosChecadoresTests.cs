@@ -24,14 +24,11 @@ namespace SolreLio.Tests
 
         public RetardosChecadoresTests(Entorno entorno) => this.entorno = entorno;
 
-        static string Dia(int dias) => DateTime.Today.AddDays(dias).ToString("dd-MM-yyyy");
-
         // The app signed in, with the range given as day offsets from today.
         void AbrirConRango(int desde, int hasta)
         {
             entorno.AbrirConSesion(0);
-            Settings.FechaInicio = Dia(desde);
-            Settings.FechaFin = Dia(hasta);
+            Rango(desde, hasta);
         }
 
         // Chooses a menu item as the user does.
@@ -112,20 +109,6 @@ namespace SolreLio.Tests
             Descendientes<SearchBar>(pagina).Single().Text = "pUERTO";
             await Esperar(() => Elementos<Checadores>(lista).Count == 1, "la búsqueda");
             Assert.Equal("Checador Puerto", Elementos<Checadores>(lista).Single().nombre);
-        }
-
-        // Points the app's proxy at a closed port while the action runs: the server is down.
-        static async Task ConServidorParado(Func<Task> accion)
-        {
-            var proxy = (WebProxy)System.Net.Http.HttpClient.DefaultProxy;
-            var url = proxy.Address;
-            var libre = new TcpListener(IPAddress.Loopback, 0);
-            libre.Start();
-            var puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-            libre.Stop();
-            proxy.Address = new Uri("http://127.0.0.1:" + puerto);
-            try { await accion(); }
-            finally { proxy.Address = url; }
         }
 
         [Fact]
