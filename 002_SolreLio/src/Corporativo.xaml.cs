@@ -47,6 +47,10 @@ namespace SolreLio
             // Stores the Id of the entry at the picker's position, not one looked up by name.
             Settings.IdCorporativo = Corporativos[index].Id;
             Settings.Nombrecorporativo = seleccion.ToString();
+            Settings.Idsucursal = string.Empty;
+            Settings.Nombresucursal = "Todas";
+            Settings.IdDepartamento = string.Empty;
+            Settings.NombreDepartamento = "Todos";
         }
 
         void Handle_Clicked(object sender, System.EventArgs e)

@@ -59,23 +59,21 @@ namespace SolreLio
                     AsistenciasXCodigo.BindingContext = totaldeDatos;
                     int presentes = 0;
                     int ausentes = 0;
-                    // The labels are written inside the loop, so when nobody is present (or nobody
-                    // is absent) that label keeps its previous text instead of showing zero.
                     foreach (var item in totaldeDatos.PersonasEstatus)
                     {
                         if (item.Presente == true)
                         {
                             presentes++;
                             Console.WriteLine(presentes);
-                            presenteempleado.Text = "" + presentes;
                         }
                         else
                         {
                             ausentes++;
                             Console.WriteLine(ausentes);
-                            statusDashboard.Text = "" + ausentes;
                         }
                     }
+                    presenteempleado.Text = "" + presentes;
+                    statusDashboard.Text = "" + ausentes;
                     // Counted for reference only; the percentage below is taken over employee
                     // accesses, not over this head count.
                     var totalpersonal = totaldeDatos.PersonasEstatus.Count();

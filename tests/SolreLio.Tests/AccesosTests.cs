@@ -87,8 +87,9 @@ namespace SolreLio.Tests
 
             var contratistas = Vista<ListView>(pagina, "VerListaContratis");
             var grupoContratistas = Assert.Single((IEnumerable)contratistas.ItemsSource);
-            var jorge = ((IEnumerable)grupoContratistas).Cast<object>().First();
-            Assert.Equal("Jorge Salas", Celda(contratistas.ItemTemplate, jorge)[0]);
+            var jorge = ((IEnumerable)grupoContratistas).Cast<object>().ToList();
+            Assert.Equal(new[] { "Jorge Salas", "Salida" }, Celda(contratistas.ItemTemplate, jorge[0]).Take(2));
+            Assert.Equal(new[] { "Jorge Salas", "Entrada" }, Celda(contratistas.ItemTemplate, jorge[1]).Take(2));
             Assert.Equal(new[] { "Fecha :", Dia(0) }, Celda(contratistas.GroupHeaderTemplate, grupoContratistas));
         }
 

@@ -55,16 +55,22 @@ namespace SolreLio.Tests
             Assert.Equal(new[] { "Ventas", "Almacen", "Todos" }, departamentos.Items);
             departamentos.SelectedIndex = 0;
             Assert.Equal(("10", "Matriz", "101", "Ventas"), (Settings.Idsucursal, Settings.Nombresucursal, Settings.IdDepartamento, Settings.NombreDepartamento));
+            sucursales.SelectedIndex = 0;
+            await Esperar(() => departamentos.Items.Contains("Sistemas"), "los departamentos de todas las sucursales");
+            Assert.Equal(("", "Todas", "", "Todos"), (Settings.Idsucursal, Settings.Nombresucursal, Settings.IdDepartamento, Settings.NombreDepartamento));
+            sucursales.SelectedIndex = 2;
+            await Esperar(() => departamentos.Items.Count == 2, "los departamentos de Centro");
 
             inicio.Date = DateTime.Today.AddDays(-2);
             PulsarTexto(fechas, "Aceptar");
             Assert.Equal((Dia(-2), Dia(0)), (Settings.FechaInicio, Settings.FechaFin));
             await EsperarPagina<PaginaInicio>();
             Assert.Same(indicadores, Visible());
-            // Matriz (Ana, Bruno, Carla) from two days ago to today: 4 + 6 + 8 employee accesses.
-            await Esperar(() => Textos(Vista<StackLayout>(indicadores, "TotalAccesos"))[2] == "18", "el tablero de Matriz");
-            Assert.Equal("Sucursal : Matriz", Vista<Label>(indicadores, "sucursalActiva").Text);
-            Assert.Equal("Departamento : Ventas", Vista<Label>(indicadores, "departamentoActivo").Text);
+            // Centro (Diego) from two days ago to today: 4 + 1 employee accesses; he is in, so nobody is absent.
+            await Esperar(() => Textos(Vista<StackLayout>(indicadores, "TotalAccesos"))[2] == "5", "el tablero de Centro");
+            Assert.Equal("Sucursal : Centro", Vista<Label>(indicadores, "sucursalActiva").Text);
+            Assert.Equal("Departamento : Todos", Vista<Label>(indicadores, "departamentoActivo").Text);
+            Assert.Equal(("1", "0"), (Vista<Label>(indicadores, "presenteempleado").Text, Vista<Label>(indicadores, "statusDashboard").Text));
         }
 
         [Fact]

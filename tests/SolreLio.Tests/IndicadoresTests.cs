@@ -59,7 +59,9 @@ namespace SolreLio.Tests
         [Fact]
         public async Task CorporativoGuardaLaEmpresaElegidaYAbreMenu()
         {
-            var pagina = (Corporativo)Visible(entorno.AbrirConSesion(1).MainPage);
+            entorno.AbrirConSesion(1);
+            (Settings.Idsucursal, Settings.Nombresucursal, Settings.IdDepartamento, Settings.NombreDepartamento) = ("10", "Matriz", "101", "Ventas");
+            var pagina = (Corporativo)Visible(entorno.Abrir().MainPage);
             var empresas = Vista<Picker>(pagina, "empresas");
             await Esperar(() => empresas.Items.Count == 2, "las empresas");
             Assert.Equal(new[] { "Solrelio Norte", "Solrelio Sur" }, empresas.Items);
@@ -72,6 +74,7 @@ namespace SolreLio.Tests
             empresas.SelectedIndex = 1;
             Assert.Equal(2, Settings.IdCorporativo);
             Assert.Equal("Solrelio Sur", Settings.Nombrecorporativo);
+            Assert.Equal(("", "Todas", "", "Todos"), (Settings.Idsucursal, Settings.Nombresucursal, Settings.IdDepartamento, Settings.NombreDepartamento));
             PulsarTexto(pagina, "Aceptar");
             await Esperar(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is Menu, "Menu");
         }
@@ -150,6 +153,7 @@ namespace SolreLio.Tests
                 var porcentaje = Vista<Label>(pagina, "porcentaje1");
                 await Esperar(() => porcentaje.Text != null, "el porcentaje");
                 Assert.Equal(esperado, porcentaje.Text);
+                Assert.Equal("0", Vista<Label>(pagina, "statusDashboard").Text);
             }
         }
 

@@ -148,6 +148,8 @@ namespace SolreLio.Tests
             buscadores[0].Text = "ANA";
             await Esperar(() => Elementos<EstatusEmpleado>(presentes).Count == 1, "la búsqueda de presentes");
             Assert.Equal("Ana Lopez Ruiz", Elementos<EstatusEmpleado>(presentes).Single().Empleado.nombreCompleto);
+            var foto = Descendientes<Image>(((ViewCell)presentes.TemplatedItems[0]).View).Single().Source;
+            Assert.Equal("http://server.example:8080/ALBEVO/empleado/getImage/1?width=360&heigth=200", ((UriImageSource)foto).Uri.ToString());
             buscadores[1].Text = "bruno";
             await Esperar(() => !Elementos<EstatusEmpleado>(ausentes).Any(), "la búsqueda de ausentes");
 
@@ -156,8 +158,8 @@ namespace SolreLio.Tests
             Assert.Single(Elementos<EstatusEmpleado>(ausentes));
 
             presentes.SelectedItem = Elementos<EstatusEmpleado>(presentes)[2];
-            var foto = await EsperarPagina<FotoGrande>();
-            Assert.Equal("http://server.example:8080/ALBEVO/empleado/getImage/4", foto.imagenUrl);
+            var grande = await EsperarPagina<FotoGrande>();
+            Assert.Equal("http://server.example:8080/ALBEVO/empleado/getImage/4", grande.imagenUrl);
         }
 
         static string Transcurrido(DateTime desde)

@@ -150,9 +150,9 @@ namespace SolreLio.View
 
         private async void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Every keystroke refetches from the server. These items skip the image URL rewrite,
-            // so after a search their Image sources hold bare ids.
+            // Every keystroke refetches from the server.
             List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
             //MOSTRAR EMPLEADOS SE ASISTENCIA
@@ -177,6 +177,7 @@ namespace SolreLio.View
         {
             //MOSTRAR EMPLEADOS NO ASISTENCIA
             List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
             List<EstatusEmpleado> Nuevo = Estatus.FindAll(item => item.Presente == false);

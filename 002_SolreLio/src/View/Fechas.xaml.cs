@@ -185,6 +185,8 @@ namespace SolreLio.View
             // here avoids indexing sucursales with it.
             if (position < 0)
                 return;
+            Helpers.Settings.IdDepartamento = string.Empty;
+            Helpers.Settings.NombreDepartamento = "Todos";
             var nuevo = lista.SelectedItem;
             Helpers.Settings.Nombresucursal = (string)lista.SelectedItem;
             // Read before the await, while position still matches the current sucursales list.
@@ -228,9 +230,6 @@ namespace SolreLio.View
                         });
 
                         listaDeparta.Items.Add(depa.nombre);
-                        // Overwritten on each pass, so the saved name ends up as the last
-                        // department listed.
-                        Helpers.Settings.NombreDepartamento = (string)depa.nombre;
                     }
                 }
 

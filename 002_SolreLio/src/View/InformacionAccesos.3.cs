@@ -48,9 +48,9 @@ namespace SolreLio.View
 
 			var salida = new Label
 			{
-				Text = "Salida",
 				TextColor = (Color)BuscarRecurso ("subtituloLista")
 			};
+			salida.SetBinding (Label.TextProperty, "tipoAcceso.name");
 			datos.Children.Add (salida);
 
 			var fecha = new Label ();
