@@ -68,11 +68,11 @@ namespace SolreLio
         /// </summary>
         public static void iniciarfechas() {
             DateTime fecha1 = DateTime.Today.AddDays(0);
-            Helpers.Settings.FechaInicio = fecha1.ToString("dd-MM-yyyy");
+            Helpers.Settings.FechaInicio = fecha1.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Console.WriteLine(fecha1.ToString());
 
             DateTime today1 = DateTime.Today;
-            Helpers.Settings.FechaFin = today1.ToString("dd-MM-yyyy");
+            Helpers.Settings.FechaFin = today1.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Console.WriteLine(today1.ToString());
         }
         protected override void OnStart()

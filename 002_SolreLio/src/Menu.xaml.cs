@@ -109,12 +109,20 @@ namespace SolreLio
                     status = false
                 };
 
-                var response = await client.PostAsync("http://server.example:8080/ALBEVO/dispositivo/receive",
-                   new StringContent(JsonConvert.SerializeObject(obj), Encoding.UTF8, "application/json"));
-
-                if (response.IsSuccessStatusCode)
+                try
                 {
-                    Console.WriteLine("Stoy aki");
+                    var response = await client.PostAsync("http://server.example:8080/ALBEVO/dispositivo/receive",
+                       new StringContent(JsonConvert.SerializeObject(obj), Encoding.UTF8, "application/json"));
+
+                    if (response.IsSuccessStatusCode)
+                    {
+                        Console.WriteLine("Stoy aki");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Offline or server down: only written out, as a failed answer is.
+                    Console.WriteLine(ex);
                 }
             }
         }

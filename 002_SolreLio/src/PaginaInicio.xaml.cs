@@ -18,20 +18,17 @@ namespace SolreLio
 
         public PaginaInicio()
         {
-            // With no stored token, InitializeComponent is skipped, so the named controls used in
-            // OnAppearing stay unset on this instance.
+            // With no stored token the sign-in page goes on top; the page is still built, so the
+            // named controls used in OnAppearing are set.
             if (Settings.Tokenusuario == "")
             {
                 Navigation.PushAsync(new IniciarSesion());
             }
-            else
-            {
-                this.BindingContext = this;
-                InitializeComponent();
-                // Cells are built in code by a factory, so each list row gets its own fresh set of
-                // views and bindings.
-                ListCheca.ItemTemplate = new DataTemplate(CrearCeldaChecador);
-            }
+            this.BindingContext = this;
+            InitializeComponent();
+            // Cells are built in code by a factory, so each list row gets its own fresh set of
+            // views and bindings.
+            ListCheca.ItemTemplate = new DataTemplate(CrearCeldaChecador);
         }
         protected override async void OnAppearing()
         {

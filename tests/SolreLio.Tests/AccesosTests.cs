@@ -148,6 +148,33 @@ namespace SolreLio.Tests
 
             await Esperar(() => empleados.ItemsSource != antes && !empleados.IsRefreshing, "la recarga");
             Assert.Equal(new[] { Dia(0), Dia(-1) }, Grupos(empleados, "LongName", Empleado).Select(g => g.fecha));
+
+            await ConServidorParado(async () =>
+            {
+                ((IListViewController)empleados).SendRefreshing();
+                await EsperarPagina<SolreLio.vistasNoconexion.ServerNoActivo>();
+            });
+            Assert.False(empleados.IsRefreshing);
+        }
+
+        [Fact]
+        public async Task SinAccesosElFiltroYLasBusquedasDejanLasListasVacias()
+        {
+            entorno.AbrirConSesion(0);
+            Rango(1, 1);
+            var pagina = await RetardosChecadoresTests.Elegir<InformacionAccesos>("Accesos");
+            await Esperar(() => Vista<Label>(pagina, "NoAccesosLabel3").IsVisible, "las tres pestañas vacías");
+            var listas = new[] { "VerListaEmpleado", "VerLista", "VerListaContratis" }.Select(n => Vista<ListView>(pagina, n)).ToList();
+
+            Console.SetIn(new StringReader("Entrada\n"));
+            ((IMenuItemController)pagina.ToolbarItems.Single(t => t.Text == "filtros")).Activate();
+            await Esperar(() => listas[0].ItemsSource != null, "el filtro");
+            var filtrado = listas[0].ItemsSource;
+            var buscadores = Descendientes<SearchBar>(pagina).ToList();
+            for (var i = 0; i < 3; i++)
+                buscadores[i].Text = "ana";
+            await Esperar(() => listas[0].ItemsSource != filtrado && listas.All(l => l.ItemsSource != null), "las tres búsquedas");
+            Assert.All(listas, l => Assert.Empty((IEnumerable)l.ItemsSource));
         }
 
         [Fact]

@@ -211,6 +211,21 @@ namespace SolreLio.Tests
             Assert.Equal(antes, entorno.Almacen.Permisos.Count);
         }
 
+        [Fact]
+        public async Task ConElServidorParadoUnPermisoAvisaQueNoSeEnvio()
+        {
+            var pagina = await Abrir<Permisos>(d => PulsarTexto(d, "Permisos"));
+            Vista<Picker>(pagina, "picker").SelectedIndex = 1;
+            Vista<Editor>(pagina, "textoEscrito").Text = "Cita medica";
+            var antes = entorno.Almacen.Permisos.Count;
+            await ConServidorParado(async () =>
+            {
+                PulsarTexto(pagina, "Enviar");
+                await Esperar(() => entorno.Salida().Contains("[alerta] Alerta | Datos no enviados"), "la alerta de no enviado");
+            });
+            Assert.Equal(antes, entorno.Almacen.Permisos.Count);
+        }
+
         static async Task Aviso(Avisos pagina, int diasHasta, TimeSpan desde, TimeSpan hasta, string texto)
         {
             await Esperar(() => Vista<Button>(pagina, "boton").IsEnabled, "el botón encendido");
@@ -233,6 +248,14 @@ namespace SolreLio.Tests
             Assert.Equal((Entorno.Correo, Dia(0) + "09:00:00", Dia(0) + "17:30:00", "Junta a las 9", "1"),
                 ((string)aviso["correo"], (string)aviso["fechaInicio"], (string)aviso["fechaFin"], (string)aviso["texto"], (string)aviso["empleadoId"]));
             Assert.True(Vista<Button>(pagina, "boton").IsEnabled);
+
+            await ConServidorParado(async () =>
+            {
+                await Aviso(pagina, 0, new TimeSpan(9, 0, 0), new TimeSpan(17, 30, 0), "Junta a las 10");
+                await Esperar(() => entorno.Salida().Contains("[alerta] Alerta | Datos no enviados"), "la alerta de no enviado");
+            });
+            Assert.True(Vista<Button>(pagina, "boton").IsEnabled);
+            Assert.Equal(antes + 1, entorno.Almacen.Avisos.Count);
         }
 
         [Fact]

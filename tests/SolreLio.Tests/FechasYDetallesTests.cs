@@ -85,6 +85,28 @@ namespace SolreLio.Tests
             Assert.Equal(("Logistica", "301"), (Settings.NombreDepartamento, Settings.IdDepartamento));
         }
 
+        // A notification's colour page covers Fechas; back on it, the pickers are filled anew.
+        [Fact]
+        public async Task FechasMostradaOtraVezNoRepiteEmpresasNiSucursales()
+        {
+            var (_, fechas) = await AbrirFechas(0, 0);
+            var (empresas, sucursales, departamentos) = (Vista<Picker>(fechas, "empresas"), Vista<Picker>(fechas, "lista"), Vista<Picker>(fechas, "listaDeparta"));
+            await Esperar(() => departamentos.Items.Count == 5, "los departamentos");
+            empresas.SelectedIndex = 1;
+            await Esperar(() => departamentos.Items.Count == 2, "los departamentos de la empresa");
+
+            Plugin.PushNotification.PushNotificationManager.AbrirNotificacion(new Dictionary<string, object> { ["color"] = "#FF8800" });
+            await Esperar(() => Visible() != fechas, "la página de color");
+            await Application.Current.MainPage.Navigation.PopAsync();
+            await Esperar(() => departamentos.Items.Count == 2, "las listas de nuevo");
+            Assert.Equal(new[] { "Solrelio Norte", "Solrelio Sur" }, empresas.Items);
+            Assert.Equal(new[] { "Todas", "Puerto" }, sucursales.Items);
+
+            empresas.SelectedIndex = 0;
+            Assert.Equal(1, Settings.IdCorporativo);
+            await Esperar(() => sucursales.Items.Count == 3, "las sucursales de la empresa");
+        }
+
         [Fact]
         public async Task DepartamentosRetardosCuentaLosRetardosYBuscaSinMayusculas()
         {

@@ -53,6 +53,13 @@ namespace SolreLio.Tests
             {
                 lock (entorno.Almacen) entorno.Almacen.Configuraciones.Remove(Correo);
             }
+
+            await ConServidorParado(async () =>
+            {
+                entorno.Salida();
+                Vista<Switch>(pagina, "switchRetardos").IsToggled = false;
+                await Esperar(() => entorno.Salida().Contains("HttpRequestException"), "el cambio sin servidor");
+            });
         }
 
         [Fact]
@@ -93,6 +100,23 @@ namespace SolreLio.Tests
 
             ((IButtonController)Descendientes<Button>(detalles).Single()).SendClicked();
             await Esperar(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is Menu, "el menú");
+        }
+
+        // Without a session, the menu that the notification's button opens sends Indicadores to sign-in.
+        [Fact]
+        public async Task SinSesionIndicadoresDesdeElMenuDeUnaNotificacionPideIniciarSesion()
+        {
+            entorno.Abrir();
+            Settings.Tokenusuario = "";
+            entorno.Abrir();
+            PushNotificationManager.AbrirNotificacion(Datos("titulo", "Falta", "mensaje", "Fernando no llegó"));
+            var detalles = await EsperarPagina<DetallesNotificacion>();
+            ((IButtonController)Descendientes<Button>(detalles).Single()).SendClicked();
+            await Esperar(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is Menu, "el menú");
+
+            var indicadores = await RetardosChecadoresTests.Elegir<PaginaInicio>("Indicadores");
+            await Esperar(() => Application.Current.MainPage.Navigation.NavigationStack.Last() is Views.IniciarSesion, "el inicio de sesión");
+            Assert.Equal("Sucursal : " + Settings.Nombresucursal, Vista<Label>(indicadores, "sucursalActiva2").Text);
         }
 
         // With one entry the page stays; with "color" a page of that colour is pushed on it.

@@ -86,7 +86,12 @@ namespace SolreLio.Tests
             var pagina = await AbrirDelMenu<DetalleRetardoEmpleado>("Retardos", -5, -5);
             await Esperar(() => Vista<Label>(pagina, "NoAccesosLabel").IsVisible, "el estado vacío");
             Assert.True(Vista<Image>(pagina, "bgNoAccesos").IsVisible);
-            Assert.False(Vista<ListView>(pagina, "ListRetardos").IsVisible);
+            var lista = Vista<ListView>(pagina, "ListRetardos");
+            Assert.False(lista.IsVisible);
+
+            Vista<SearchBar>(pagina, "buscador").Text = "bruno";
+            await Esperar(() => lista.ItemsSource != null, "la búsqueda");
+            Assert.Empty(Elementos<object>(lista));
         }
 
         [Fact]
@@ -127,6 +132,34 @@ namespace SolreLio.Tests
             await Esperar(() => Visible() == pagina, "la vuelta a Checadores");
             var lista = Vista<ListView>(pagina, "ListCheca");
             await Esperar(() => lista.IsVisible && Elementos<Checadores>(lista).Count == 3, "los checadores");
+
+            await ConServidorParado(async () =>
+            {
+                Descendientes<SearchBar>(pagina).Single().Text = "puerto";
+                await EsperarPagina<ServerNoActivo>();
+            });
+        }
+
+        [Fact]
+        public async Task ConElServidorParadoPersonalAlBuscarOAlRefrescarAbreServerNoActivo()
+        {
+            var pagina = await AbrirDelMenu<DetalleEmpleados>("Personal");
+            var presentes = Vista<ListView>(pagina, "listaStatus");
+            await Esperar(() => presentes.IsVisible && presentes.ItemsSource != null, "el personal");
+            await ConServidorParado(async () =>
+            {
+                Descendientes<SearchBar>(pagina).Last().Text = "carla";
+                await EsperarPagina<ServerNoActivo>();
+            });
+            await pagina.Navigation.PopAsync();
+            await Esperar(() => !Vista<ActivityIndicator>(pagina, "activityIndicator").IsVisible, "la recarga");
+
+            await ConServidorParado(async () =>
+            {
+                presentes.BeginRefresh();
+                await EsperarPagina<ServerNoActivo>();
+            });
+            Assert.False(presentes.IsRefreshing);
         }
 
         [Fact]

@@ -99,6 +99,28 @@ namespace SolreLio.Tests
             Assert.False(regla.IsVisible);
         }
 
+        // The device's POSTs fail with the server down; signing in and out go on as with an error answer.
+        [Fact]
+        public async Task SinServidorIniciarYCerrarSesionSiguen()
+        {
+            var pagina = Visible(AbrirSinSesion().MainPage);
+            await ConServidorParado(async () =>
+            {
+                entorno.Salida();
+                Escribir(pagina, "Email", Entorno.Correo);
+                Escribir(pagina, "Password", Entorno.Contrasena);
+                ((IButtonController)Login(pagina)).SendClicked();
+                var menu = await Esperar(() => ((NavigationPage)Application.Current.MainPage).CurrentPage as Menu, "el menú");
+                await Esperar(() => entorno.Salida().Contains("HttpRequestException"), "el alta del dispositivo fallida");
+
+                var lista = Vista<ListView>(menu, "ListMenu");
+                lista.SelectedItem = ((System.Collections.Generic.IEnumerable<Menu.Menus>)lista.ItemsSource).Last();
+                await EsperarPagina<Views.IniciarSesion>();
+                await Esperar(() => entorno.Salida().Contains("HttpRequestException"), "la baja del dispositivo fallida");
+            });
+            Assert.Equal("", Settings.Tokenusuario);
+        }
+
         [Fact]
         public async Task CerrarSesionBorraLaSesionYApagaElDispositivo()
         {

@@ -25,7 +25,7 @@ namespace SolreLio.Servicios
             {
                 var jsonResutl = new JObject();
 
-                _datosDashboard = $"http://server.example:8080/ALBEVO/dashboard/getInfo?inicio={Settings.FechaInicio}&fin={Settings.FechaFin}&correo={Settings.CorreoIniciado}&sucursal={Settings.Idsucursal}&empresa={Settings.IdCorporativo.ToString()}";
+                _datosDashboard = $"http://server.example:8080/ALBEVO/dashboard/getInfo?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}&sucursal={Uri.EscapeDataString(Settings.Idsucursal)}&empresa={Settings.IdCorporativo.ToString()}";
 
                 
 

@@ -30,7 +30,7 @@ namespace SolreLio.Servicios
                 jsonResutl.Add("inicio", Settings.FechaInicio.ToString());
                 jsonResutl.Add("fin", Settings.FechaFin.ToString());
                 jsonResutl.Add("ultimas", 15);
-                _datosContratista = $"http://server.example:8080/ALBEVO/AccesoContratista/getData?inicio={Settings.FechaInicio}&fin={Settings.FechaFin}&correo={Settings.CorreoIniciado}";
+                _datosContratista = $"http://server.example:8080/ALBEVO/AccesoContratista/getData?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}";
             
                 
                 var response = await _client.PostAsync(_datosContratista, new StringContent(jsonResutl.ToString(), System.Text.Encoding.UTF8, _contentType));

@@ -30,7 +30,7 @@ namespace SolreLio.Servicios
                 jsonResult.Add("sucursal", Settings.Idsucursal);
 
                 _datosVisitantes =
-                    $"http://server.example:8080/ALBEVO/accesoVisitante/getData?inicio={Settings.FechaInicio}&fin={Settings.FechaFin}&correo={Settings.CorreoIniciado}&sucursal={Settings.Idsucursal}";
+                    $"http://server.example:8080/ALBEVO/accesoVisitante/getData?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}&sucursal={Uri.EscapeDataString(Settings.Idsucursal)}";
 
 
                 var response = await _client.PostAsync(_datosVisitantes, new StringContent(jsonResult.ToString(), System.Text.Encoding.UTF8, _contentType));

@@ -64,19 +64,29 @@ namespace SolreLio.View
                     };
 
 
-                    var response = await client.PostAsync(
-      "http://192.168.1.129:8080/ALBEVO/aviso/avisoFromMovil",
-      new StringContent(JsonConvert.SerializeObject(aviso1), Encoding.UTF8, "application/json"));
-                    // Only the HTTP status decides the message; the response body is never read.
-                    if (response.IsSuccessStatusCode)
+                    try
                     {
+                        var response = await client.PostAsync(
+          "http://192.168.1.129:8080/ALBEVO/aviso/avisoFromMovil",
+          new StringContent(JsonConvert.SerializeObject(aviso1), Encoding.UTF8, "application/json"));
+                        // Only the HTTP status decides the message; the response body is never read.
+                        if (response.IsSuccessStatusCode)
+                        {
 
-                        Console.WriteLine("Stoy aki");
-                        await DisplayAlert("alerta", "Datos enviado correctamente", "OK");
-                        boton.IsEnabled = true;
+                            Console.WriteLine("Stoy aki");
+                            await DisplayAlert("alerta", "Datos enviado correctamente", "OK");
+                            boton.IsEnabled = true;
+                        }
+                        else
+                        {
+                            await DisplayAlert("Alerta", "Datos no enviados", "OK");
+                            boton.IsEnabled = true;
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
+                        // Offline or server down: told as a refused notice is.
+                        Console.WriteLine(ex);
                         await DisplayAlert("Alerta", "Datos no enviados", "OK");
                         boton.IsEnabled = true;
                     }

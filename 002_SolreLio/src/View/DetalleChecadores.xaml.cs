@@ -30,7 +30,12 @@ namespace SolreLio.View
             // Every keystroke fetches the full list again rather than filtering a cached copy, so
             // each search costs a service call.
             List<Checadores> lista = await _servicio.TipoChecador();
-
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (lista == null)
+            {
+                await Navigation.PushAsync(new ServerNoActivo());
+                return;
+            }
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 lista = lista.OrderBy(o => o.estado).ToList();

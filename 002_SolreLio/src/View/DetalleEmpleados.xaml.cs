@@ -97,9 +97,15 @@ namespace SolreLio.View
 
         private async void Handle_Refreshing(object sender, EventArgs e)
         {
-            // Unlike OnAppearing, this path has no null check, so a failed fetch throws here and
-            // IsRefreshing is never reset.
             List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (Estatus == null)
+            {
+                listaStatus.IsRefreshing = false;
+                Xcodigo.IsRefreshing = false;
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                return;
+            }
             //MOSTRAR EMPLEADOS SE ASISTENCIA
             Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
             Estatus = Estatus.OrderBy(o => o.Presente).ToList();
@@ -152,6 +158,12 @@ namespace SolreLio.View
         {
             // Every keystroke refetches from the server.
             List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (Estatus == null)
+            {
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                return;
+            }
             Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
@@ -177,6 +189,12 @@ namespace SolreLio.View
         {
             //MOSTRAR EMPLEADOS NO ASISTENCIA
             List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (Estatus == null)
+            {
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                return;
+            }
             Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));

@@ -16,7 +16,7 @@ namespace SolreLio.View
     public partial class DetalleRetardoEmpleado : ContentPage
     {
         AsistenciaTardiasServicio _servicioTardia = new AsistenciaTardiasServicio();
-        private ObservableCollection<ListViewGroup> grouped;
+        private ObservableCollection<ListViewGroup> grouped = new ObservableCollection<ListViewGroup>();
 
         public DetalleRetardoEmpleado()
         {

@@ -52,6 +52,8 @@ namespace SolreLio.View
         /// </summary>
         protected async override void OnAppearing()
         {
+            empresas.Items.Clear();
+            this.lista.Items.Clear();
             listaDeparta.Items.Clear();
             empresas.Title = Helpers.Settings.Nombrecorporativo;
             this.lista.Title = Helpers.Settings.Nombresucursal;
@@ -129,6 +131,9 @@ namespace SolreLio.View
         /// </summary>
         async void Handle_SelectedIndexChanged_1(object sender, EventArgs e)
         {
+            // The picker reports -1 when its items are cleared; nothing was chosen then.
+            if (empresas.SelectedIndex < 0)
+                return;
             lista.Title = string.Empty;
             Helpers.Settings.Idsucursal = string.Empty;
             listaDeparta.Title = string.Empty;
@@ -258,8 +263,8 @@ namespace SolreLio.View
             
             // Written in the same "dd-MM-yyyy" format the constructor parses when the page opens
             // again.
-            Helpers.Settings.	FechaInicio = startDatePicker.Date.ToString("dd-MM-yyyy");
-            Helpers.Settings.FechaFin = endDatePicker.Date.ToString("dd-MM-yyyy");
+            Helpers.Settings.	FechaInicio = startDatePicker.Date.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            Helpers.Settings.FechaFin = endDatePicker.Date.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Navigation.PopAsync();
         }
     }

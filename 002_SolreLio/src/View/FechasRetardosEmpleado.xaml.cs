@@ -28,8 +28,8 @@ namespace SolreLio.View
 
         void Handle_Clicked(object sender, EventArgs e)
         {
-            Settings.FechaInicioRetardo = startDatePicker.Date.ToString("dd-MM-yyyy");
-            Settings.FechaFinRetardo = endDatePicker.Date.ToString("dd-MM-yyyy");
+            Settings.FechaInicioRetardo = startDatePicker.Date.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
+            Settings.FechaFinRetardo = endDatePicker.Date.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
 
             Navigation.PopAsync();
         }

@@ -17,9 +17,10 @@ namespace SolreLio.View
         private DatosEmpleadoServicio _servicio = new DatosEmpleadoServicio();
         private DatosVisitantesServicio _servicioVisi = new DatosVisitantesServicio();
         private DatosContratistasServicio _servicioContratis = new DatosContratistasServicio();
-        ObservableCollection<ListViewGroup> grouped;
-        ObservableCollection<ListViweAsitencia> groupedVisitantes;
-        ObservableCollection<ListViweContratistas> groupedContratistas;
+        // Empty until a load gives records, so searching or filtering an empty tab finds nothing.
+        ObservableCollection<ListViewGroup> grouped = new ObservableCollection<ListViewGroup>();
+        ObservableCollection<ListViweAsitencia> groupedVisitantes = new ObservableCollection<ListViweAsitencia>();
+        ObservableCollection<ListViweContratistas> groupedContratistas = new ObservableCollection<ListViweContratistas>();
         List<ListViewGroup> accesos;
         List<Asistencia> acce;
         string rootImage = "http://server.example:8080/ALBEVO/asistencia/getImage/";
@@ -44,6 +45,13 @@ namespace SolreLio.View
         {
             VerListaEmpleado.IsRefreshing = true;
             List<DatosAccesos> ds = await _servicio.FinDatosEmpleado();
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (ds == null)
+            {
+                VerListaEmpleado.IsRefreshing = false;
+                await Navigation.PushAsync(new SolreLio.vistasNoconexion.ServerNoActivo());
+                return;
+            }
             // Same conversions as in OnAppearing, applied to the newly fetched list.
             ds.ForEach(s => s.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha))); //Recorrido para cambiar formato de fecha
             ds.ForEach(s => s.Asistencias.ForEach(r => r.TipoAcceso.CadenaSeparada = FormatoCadena(r.TipoAcceso.name)));//Recorrido para cambiar nombre de tipo de acceso
@@ -250,8 +258,9 @@ namespace SolreLio.View
                     }
 
                 }
-                else
+                else if (datosVisitantes != null)
                 {
+                    // Only when the visitor branch above has not pushed the start page already.
                     await Navigation.PushAsync(new PaginaInicio());
                 }
             }

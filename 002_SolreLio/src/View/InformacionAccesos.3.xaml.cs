@@ -122,7 +122,7 @@ namespace SolreLio.View
                 else
                 {
                     // A null visitor result opens the start page, but the method keeps going and
-                    // still requests contractors. If both are null, two start pages can be pushed.
+                    // still requests contractors.
                     await Navigation.PushAsync(new PaginaInicio());
                 }
 
@@ -165,10 +165,9 @@ namespace SolreLio.View
                         NoAccesosLabel3.IsVisible = true;
                     }
                 }
-                else
+                else if (datosVisitantes != null)
                 {
-                    // The visitor branch above may already have pushed a start page on this same
-                    // appearance.
+                    // Only when the visitor branch above has not pushed the start page already.
                     await Navigation.PushAsync(new PaginaInicio());
                 }
             }

@@ -15,9 +15,10 @@ namespace SolreLio.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InformacionAccesos : TabbedPage
     {
-        private ObservableCollection<ListViewGroup> grouped;
-        private ObservableCollection<ListViweAsitencia> groupedVisitantes;
-        private ObservableCollection<ListViweContratistas> groupedContratistas;
+        // Empty until a load gives records, so searching or filtering an empty tab finds nothing.
+        private ObservableCollection<ListViewGroup> grouped = new ObservableCollection<ListViewGroup>();
+        private ObservableCollection<ListViweAsitencia> groupedVisitantes = new ObservableCollection<ListViweAsitencia>();
+        private ObservableCollection<ListViweContratistas> groupedContratistas = new ObservableCollection<ListViweContratistas>();
         private DatosEmpleadoServicio _servicio = new DatosEmpleadoServicio();
         private DatosVisitantesServicio _servicioVisi = new DatosVisitantesServicio();
         private DatosContratistasServicio _servicioContratis = new DatosContratistasServicio();
@@ -51,6 +52,13 @@ namespace SolreLio.View
         {
             VerListaEmpleado.IsRefreshing = true;
             List<DatosAccesos> ListaEmpleados = await _servicio.FinDatosEmpleado();
+            // A null list means the server could not be reached, as in OnAppearing.
+            if (ListaEmpleados == null)
+            {
+                VerListaEmpleado.IsRefreshing = false;
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo());
+                return;
+            }
             // Fecha is overwritten with a time-only string, so running these steps twice on the
             // same objects would fail to parse; each load fetches a fresh list first.
             ListaEmpleados.ForEach(s => s.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha)));
@@ -151,8 +159,7 @@ namespace SolreLio.View
             else
             {
                 ObservableCollection<ListViewGroup> listaEmpleados = new ObservableCollection<ListViewGroup>();
-                // grouped must have been set by OnAppearing or a refresh before typing, or this
-                // loop has nothing to iterate.
+                // grouped holds what OnAppearing or a refresh last loaded.
                 foreach (ListViewGroup fechasRevel in grouped)
                 {
                     var asisEmple = new ListViewGroup { LongName = fechasRevel.LongName, ShortName = fechasRevel.ShortName };

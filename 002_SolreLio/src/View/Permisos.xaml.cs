@@ -62,14 +62,14 @@ namespace SolreLio.View
 
             var path = file.Path;
             if (Device.RuntimePlatform == "Android") {
-                string miTxt = path.Split('/')[10];
+                string miTxt = Path.GetFileName(path);
                 miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = miTxt.Split('.')[1];
+                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
             }
             if (Device.RuntimePlatform == "iOS") {
-                string miTxt = path.Split('/')[9];
+                string miTxt = Path.GetFileName(path);
                 miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = miTxt.Split('.')[1];
+                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
             }
 
             await DisplayAlert("File Location", file.Path, "OK");
@@ -103,14 +103,14 @@ namespace SolreLio.View
 
             var path = file.Path;
             if (Device.RuntimePlatform == "Android") {
-                string miTxt = path.Split('/')[10];
+                string miTxt = Path.GetFileName(path);
                 miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = miTxt.Split('.')[1];
+                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
             }
             if (Device.RuntimePlatform == "iOS") {
-                string miTxt = path.Split('/')[9];
+                string miTxt = Path.GetFileName(path);
                 miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = miTxt.Split('.')[1];
+                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
             }
 
             image.Source = ImageSource.FromStream(() =>
@@ -134,7 +134,7 @@ namespace SolreLio.View
 
                 Settings.ArchivoEnviar = Convert.ToBase64String(file.DataArray);
                 miArchivo.Text = file.FileName;
-                Settings.ExtencionAEnviar = file.FileName.Split('.')[1];
+                Settings.ExtencionAEnviar = Path.GetExtension(file.FileName).TrimStart('.');
             }
             catch (Exception ex)
             {
@@ -163,16 +163,27 @@ namespace SolreLio.View
                         nombreArchivo = miArchivo.Text,
                         extension = Settings.ExtencionAEnviar
                     };
-                    var result = await client.PostAsync("http://albevo-server.example:8080/ALBEVO/permiso/guardarPermisoFromApp", new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"));
-                    Console.WriteLine("si paso");
-                    if (result.IsSuccessStatusCode)
+                    try
                     {
-                        Console.WriteLine("Stoy aki");
-                        await DisplayAlert("alerta", "Datos enviado correctamente", "OK");
-                        Settings.ExtencionAEnviar = string.Empty;
+                        var result = await client.PostAsync("http://albevo-server.example:8080/ALBEVO/permiso/guardarPermisoFromApp", new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"));
+                        Console.WriteLine("si paso");
+                        if (result.IsSuccessStatusCode)
+                        {
+                            Console.WriteLine("Stoy aki");
+                            await DisplayAlert("alerta", "Datos enviado correctamente", "OK");
+                            Settings.ArchivoEnviar = string.Empty;
+                            miArchivo.Text = string.Empty;
+                            Settings.ExtencionAEnviar = string.Empty;
+                        }
+                        else
+                        {
+                            await DisplayAlert("Alerta", "Datos no enviados", "OK");
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
+                        // Offline or server down: told as a refused request is.
+                        Console.WriteLine(ex);
                         await DisplayAlert("Alerta", "Datos no enviados", "OK");
                     }
                 }

@@ -16,15 +16,15 @@ namespace SolreLio.View
     public partial class RetardosPorEmpleado : ContentPage
     {
         RetardoporEmpleadoServicio _servicioRetardosEmpleado = new RetardoporEmpleadoServicio();
-        ObservableCollection<ListViewGroup> grouped;
+        ObservableCollection<ListViewGroup> grouped = new ObservableCollection<ListViewGroup>();
         
         public RetardosPorEmpleado()
         {
             InitializeComponent();
             DateTime yesterdayDate = DateTime.Now.AddDays(-30);
             DateTime now = DateTime.Now;
-            Settings.FechaInicioRetardo = yesterdayDate.ToString("dd-MM-yyyy");
-            Settings.FechaFinRetardo = now.ToString("dd-MM-yyyy");
+            Settings.FechaInicioRetardo = yesterdayDate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
+            Settings.FechaFinRetardo = now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
         }
 
         protected override async void OnAppearing()
@@ -125,6 +125,9 @@ namespace SolreLio.View
         void ListRetardos_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             Asistencia Info = (Asistencia)e.SelectedItem;
+            // A cleared selection is reported as null; nothing to open then.
+            if (Info == null)
+                return;
             Navigation.PushAsync(new FotoGrande(Info.Id));
         }
     }

@@ -33,30 +33,36 @@ namespace SolreLio.View
             noVersion.Text = Plugin.DeviceInfo.CrossDeviceInfo.Current.AppVersion;
             }
         }
+        // The page is built once with the menu and appears each time it is chosen, so the
+        // handlers are added on the first appearance only.
+        bool conEventos;
         protected override void OnAppearing()
         {
-
-            switchRetardos.Toggled += (sender, args) =>
+            if (!conEventos)
             {
-                enviarValoresbool();
-                Console.WriteLine("");
-            };
+                conEventos = true;
+                switchRetardos.Toggled += (sender, args) =>
+                {
+                    enviarValoresbool();
+                    Console.WriteLine("");
+                };
     
-            Switchfaltas.Toggled+= (sender, args) =>
-            {
-                enviarValoresbool();
-                Console.WriteLine("");
-            };
-            switchxcodigo.Toggled += (sender, args) =>
-            {
-                enviarValoresbool();
-                Console.WriteLine("");
-            };
-            switchMNpersonal.Toggled += (sender, args) =>
-            {
-                enviarValoresbool();
-                Console.WriteLine("");
-            };
+                Switchfaltas.Toggled+= (sender, args) =>
+                {
+                    enviarValoresbool();
+                    Console.WriteLine("");
+                };
+                switchxcodigo.Toggled += (sender, args) =>
+                {
+                    enviarValoresbool();
+                    Console.WriteLine("");
+                };
+                switchMNpersonal.Toggled += (sender, args) =>
+                {
+                    enviarValoresbool();
+                    Console.WriteLine("");
+                };
+            }
 
             base.OnAppearing();
         }
@@ -75,14 +81,22 @@ namespace SolreLio.View
                     
                 };
 
-                var response = await client.PostAsync($"http://api.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil", new StringContent(JsonConvert.SerializeObject(_tipo), Encoding.UTF8, "application/json"));
-                Console.WriteLine("si paso");
+                try
+                {
+                    var response = await client.PostAsync($"http://api.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil", new StringContent(JsonConvert.SerializeObject(_tipo), Encoding.UTF8, "application/json"));
+                    Console.WriteLine("si paso");
   
 
-                if (response.IsSuccessStatusCode)
-                {
-                    Console.WriteLine("Stoy aki");
+                    if (response.IsSuccessStatusCode)
+                    {
+                        Console.WriteLine("Stoy aki");
 
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Offline or server down: only written out, as a failed answer is.
+                    Console.WriteLine(ex);
                 }
             }
 

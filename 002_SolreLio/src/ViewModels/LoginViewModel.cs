@@ -121,6 +121,13 @@ namespace SolreLio.ViewModels
                 await Application.Current.MainPage.DisplayAlert("Login", "Correo o contrasena incorrecto", "OK");
                 Console.WriteLine(illegalArgumentException);
             }
+            catch (Exception exception)
+            {
+                // Any other failure (no network, server down) ends the attempt, so Login can be
+                // pressed again.
+                Console.WriteLine(exception);
+                await Application.Current.MainPage.DisplayAlert("Login", "No se pudo iniciar sesión", "OK");
+            }
 
             IsBusy = false;
             propChangedCallBack();
@@ -141,15 +148,23 @@ namespace SolreLio.ViewModels
 
                 var url = new Uri("http://server.example:8080/ALBEVO/dispositivo/receive");
                
-                var response2 = await client.PostAsync(url,
-                    new StringContent(JsonConvert.SerializeObject(TokenUsuario), Encoding.UTF8, "application/json"));
+                try
+                {
+                    var response2 = await client.PostAsync(url,
+                        new StringContent(JsonConvert.SerializeObject(TokenUsuario), Encoding.UTF8, "application/json"));
                 
 
-                Console.WriteLine("si paso");
+                    Console.WriteLine("si paso");
 
-                if (response2.IsSuccessStatusCode)
+                    if (response2.IsSuccessStatusCode)
+                    {
+                        Console.WriteLine("Stoy aki");
+                    }
+                }
+                catch (Exception ex)
                 {
-                    Console.WriteLine("Stoy aki");
+                    // Offline or server down: only written out, as a failed answer is.
+                    Console.WriteLine(ex);
                 }
             }
         }

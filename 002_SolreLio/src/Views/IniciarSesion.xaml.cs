@@ -35,10 +35,10 @@ namespace SolreLio.Views
         public static void fechasInicio()
         {
             DateTime inicio = DateTime.Today.AddDays(-15d);
-            Settings.FechaInicio = inicio.ToString("dd-MM-yyyy");
+            Settings.FechaInicio = inicio.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Console.WriteLine(inicio.ToString());
             DateTime fin = DateTime.Today;
-            Settings.FechaFin = fin.ToString("dd-MM-yyyy");
+            Settings.FechaFin = fin.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Console.WriteLine(fin.ToString());
         }
 
