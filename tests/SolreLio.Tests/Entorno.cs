@@ -64,6 +64,14 @@ namespace SolreLio.Tests
             return Programa.Iniciar(Path.Combine(carpeta, "propiedades.json"));
         }
 
+        /// <summary>Starts the app as after a sign-out: no saved token.</summary>
+        public App AbrirSinSesion()
+        {
+            Abrir();
+            Settings.Tokenusuario = "";
+            return Abrir();
+        }
+
         /// <summary>Starts the app signed in (as a saved session would) with today as the range.</summary>
         public App AbrirConSesion(int corporativo = 0)
         {

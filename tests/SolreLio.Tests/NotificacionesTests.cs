@@ -106,9 +106,7 @@ namespace SolreLio.Tests
         [Fact]
         public async Task SinSesionIndicadoresDesdeElMenuDeUnaNotificacionPideIniciarSesion()
         {
-            entorno.Abrir();
-            Settings.Tokenusuario = "";
-            entorno.Abrir();
+            entorno.AbrirSinSesion();
             PushNotificationManager.AbrirNotificacion(Datos("titulo", "Falta", "mensaje", "Fernando no llegó"));
             var detalles = await EsperarPagina<DetallesNotificacion>();
             ((IButtonController)Descendientes<Button>(detalles).Single()).SendClicked();

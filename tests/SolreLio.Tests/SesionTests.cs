@@ -15,13 +15,6 @@ namespace SolreLio.Tests
 
         public SesionTests(Entorno entorno) => this.entorno = entorno;
 
-        App AbrirSinSesion()
-        {
-            entorno.Abrir();
-            Settings.Tokenusuario = "";
-            return entorno.Abrir();
-        }
-
         static void Escribir(Page pagina, string campo, string texto) =>
             Descendientes<Entry>(pagina).First(e => e.Placeholder == campo).Text = texto;
 
@@ -30,7 +23,7 @@ namespace SolreLio.Tests
         [Fact]
         public void SinSesionAbreIniciarSesionConElRangoDeHoy()
         {
-            AbrirSinSesion();
+            entorno.AbrirSinSesion();
             Assert.IsType<Views.IniciarSesion>(Visible());
             var hoy = DateTime.Today.ToString("dd-MM-yyyy");
             Assert.Equal(hoy, Settings.FechaInicio);
@@ -49,7 +42,7 @@ namespace SolreLio.Tests
         [Fact]
         public async Task IniciarSesionGuardaLaSesionYMuestraLasEmpresas()
         {
-            var pagina = Visible(AbrirSinSesion().MainPage);
+            var pagina = Visible(entorno.AbrirSinSesion().MainPage);
             Escribir(pagina, "Email", Entorno.Correo);
             Escribir(pagina, "Password", Entorno.Contrasena);
             ((IButtonController)Login(pagina)).SendClicked();
@@ -72,7 +65,7 @@ namespace SolreLio.Tests
         [InlineData("nadie@solrelio.example", Entorno.Contrasena, "Correo o contraseña incorrecto")]
         public async Task UnaCuentaRechazadaTerminaEnLaAlertaDeLaApp(string correo, string clave, string alerta)
         {
-            var pagina = Visible(AbrirSinSesion().MainPage);
+            var pagina = Visible(entorno.AbrirSinSesion().MainPage);
             entorno.Salida();
             Escribir(pagina, "Email", correo);
             Escribir(pagina, "Password", clave);
@@ -86,7 +79,7 @@ namespace SolreLio.Tests
         [Fact]
         public void UnCorreoVacioOMalFormadoDejaElBotonApagadoYMuestraLaRegla()
         {
-            var pagina = Visible(AbrirSinSesion().MainPage);
+            var pagina = Visible(entorno.AbrirSinSesion().MainPage);
             var regla = Descendientes<Label>(pagina).First(l => l.Text == "Please enter a valid email.");
             Escribir(pagina, "Password", Entorno.Contrasena);
             Assert.False(Login(pagina).IsEnabled);
@@ -103,7 +96,7 @@ namespace SolreLio.Tests
         [Fact]
         public async Task SinServidorIniciarYCerrarSesionSiguen()
         {
-            var pagina = Visible(AbrirSinSesion().MainPage);
+            var pagina = Visible(entorno.AbrirSinSesion().MainPage);
             await ConServidorParado(async () =>
             {
                 entorno.Salida();
