@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using SolreLio.Modelos;
 using SolreLio.Servicios;
+using Syncfusion.SfChart.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
