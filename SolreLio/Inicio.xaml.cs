@@ -1,15 +1,15 @@
 namespace SolreLio
 {
-    using global::System;
-    using global::System.Reflection;
-    using global::System.Diagnostics;
-    using global::Xamarin.Forms;
-    using global::Xamarin.Forms.Xaml.Diagnostics;
-    using global::Xamarin.Forms.Xaml;
+    using System;
+    using System.Reflection;
+    using System.Diagnostics;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml.Diagnostics;
+    using Xamarin.Forms.Xaml;
 
 
     
-    public partial class Inicio : global::Xamarin.Forms.ContentPage
+    public partial class Inicio : ContentPage
     {
         public Inicio()
         => InitializeComponent();

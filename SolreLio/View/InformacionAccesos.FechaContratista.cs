@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace SolreLio.View {
-	public partial class InformacionAccesos : global::Xamarin.Forms.TabbedPage {
-		private sealed partial class bg {
+	public partial class InformacionAccesos : TabbedPage {
+		private sealed partial class PlantillaFechaContratista {
 			internal object LoadDataTemplate () {
 				var fila = new StackLayout {
 					Orientation = StackOrientation.Horizontal,

@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace SolreLio.View {
     
-    public partial class InformacionAccesos : global::Xamarin.Forms.TabbedPage {
+    public partial class InformacionAccesos : TabbedPage {
         
         private DataTemplate CreateFechaVisitanteTemplate() {
             // The factory runs once per realized row, so each cell gets its own layout and labels.

@@ -40,10 +40,10 @@ namespace SolreLio.View
             VerLista.ItemTemplate = CreateAccesoTemplate();
             VerLista.GroupHeaderTemplate = CreateFechaVisitanteTemplate();
             VerListaContratis.ItemTemplate = PlantillaAcceso;
-            VerListaContratis.GroupHeaderTemplate = new DataTemplate(() => new bg { parentValues = new object[] { this } }.LoadDataTemplate());
+            VerListaContratis.GroupHeaderTemplate = new DataTemplate(() => new PlantillaFechaContratista { parentValues = new object[] { this } }.LoadDataTemplate());
         }
 
-        private sealed partial class bg
+        private sealed partial class PlantillaFechaContratista
         {
             internal object[] parentValues;
         }
