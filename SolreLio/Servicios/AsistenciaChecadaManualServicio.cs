@@ -21,8 +21,8 @@ namespace SolreLio.Servicios
         {
             
             var jsonResult = new JObject();
-            jsonResult.Add("inicio", Settings.FechaInicio.ToString());
-            jsonResult.Add("fin", Settings.FechaFin.ToString());
+            jsonResult.Add("inicio", Settings.FechaInicio);
+            jsonResult.Add("fin", Settings.FechaFin);
             jsonResult.Add("correo", Settings.CorreoIniciado);
             jsonResult.Add("empresa", Settings.IdCorporativo);
             jsonResult.Add("sucursal", Settings.Idsucursal);
@@ -32,10 +32,9 @@ namespace SolreLio.Servicios
             {
                 var response = await _client.PostAsync(_checadaManuales,new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
                 var content = await response.Content.ReadAsStringAsync();
-                JsonSerializerSettings aner = new JsonSerializerSettings();
-                List<DatosAccesos> checadas = JsonConvert.DeserializeObject<List<DatosAccesos>>(content,aner);
-                checadas.ForEach(retardo => {retardo.Asistencias.ForEach(imagen1 => {imagen1.IdImageUrl = imagen1.Id; }); });
-                checadas.ForEach(manual => {manual.Asistencias.ForEach(imagen2 => {imagen2.fotoregistro = imagen2.EmpleadoId; });});
+                List<DatosAccesos> checadas = JsonConvert.DeserializeObject<List<DatosAccesos>>(content);
+                checadas.ForEach(grupo => {grupo.Asistencias.ForEach(asistencia => {asistencia.IdImageUrl = asistencia.Id; }); });
+                checadas.ForEach(grupo => {grupo.Asistencias.ForEach(asistencia => {asistencia.fotoregistro = asistencia.EmpleadoId; });});
                 System.Console.WriteLine(checadas);
                 return checadas;
             }

@@ -25,8 +25,8 @@ namespace SolreLio.Servicios
             try
             {
                 var jsonResult = new JObject();
-                jsonResult.Add("inicio", Settings.FechaInicio.ToString());
-                jsonResult.Add("fin", Settings.FechaFin.ToString());
+                jsonResult.Add("inicio", Settings.FechaInicio);
+                jsonResult.Add("fin", Settings.FechaFin);
                 jsonResult.Add("correo", Settings.CorreoIniciado);
                 jsonResult.Add("empresa", Settings.IdCorporativo);
                 jsonResult.Add("sucursal", Settings.Idsucursal);
@@ -38,17 +38,16 @@ namespace SolreLio.Servicios
                     var response =
                         await _client.PostAsync(_datoRetardos, new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
                     var content = await response.Content.ReadAsStringAsync();
-                    JsonSerializerSettings aner = new JsonSerializerSettings();
-                    List<AsistenciaRetardo> mucharetardomuchafama = JsonConvert.DeserializeObject<List<AsistenciaRetardo>>(content, aner);
-                    mucharetardomuchafama.ForEach(retardo =>
+                    List<AsistenciaRetardo> retardos = JsonConvert.DeserializeObject<List<AsistenciaRetardo>>(content);
+                    retardos.ForEach(retardo =>
                     {
                         retardo.Asistencias.ForEach(asistencia =>
                         {
                             asistencia.Id = rootImage+asistencia.Id;
                         });
                     });
-                    System.Console.WriteLine(mucharetardomuchafama);
-                    return mucharetardomuchafama;
+                    System.Console.WriteLine(retardos);
+                    return retardos;
                 }
                 
                     

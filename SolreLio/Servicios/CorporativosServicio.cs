@@ -12,7 +12,7 @@ namespace SolreLio.Servicios
 {
     public class CorporativosServicio
     {
-        private string _contenType = "Application/json";
+        private string _contentType = "Application/json";
 
         private string _corporativos = "http://server.asistencia.example:8080/ALBEVO/corporativo/getEmpresasFromApp";
 
@@ -29,18 +29,14 @@ namespace SolreLio.Servicios
             {
                 var parametros = new JObject();
                 parametros.Add("correo", Settings.CorreoIniciado);
-                var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+                var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contentType);
 
                 var response = await _client.PostAsync(_corporativos, contenidoPeticion);
                 //Peticion Http
                 var ContenidoJson = await response.Content.ReadAsStringAsync();
-                var Adapter = new JsonSerializerSettings
-                {
-
-                };
                 //parseo json
-                var Corporativos = JsonConvert.DeserializeObject<List<Corporativos>>(ContenidoJson, Adapter);
-                return Corporativos;
+                var empresas = JsonConvert.DeserializeObject<List<Corporativos>>(ContenidoJson);
+                return empresas;
             }
             catch (Exception e)
             {

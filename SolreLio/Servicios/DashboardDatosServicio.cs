@@ -23,22 +23,20 @@ namespace SolreLio.Servicios
             
             try
             {
-                var jsonResutl = new JObject();
+                var jsonResult = new JObject();
 
-                _datosDashboard = $"http://server.example:8080/ALBEVO/dashboard/getInfo?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}&sucursal={Uri.EscapeDataString(Settings.Idsucursal)}&empresa={Settings.IdCorporativo.ToString()}";
-
-                
+                _datosDashboard = $"http://server.example:8080/ALBEVO/dashboard/getInfo?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}&sucursal={Uri.EscapeDataString(Settings.Idsucursal)}&empresa={Settings.IdCorporativo}";
 
                 
-                var response = await _client.PostAsync(_datosDashboard,new StringContent(jsonResutl.ToString(),System.Text.Encoding.UTF8, _contentType));
+
+                
+                var response = await _client.PostAsync(_datosDashboard,new StringContent(jsonResult.ToString(),System.Text.Encoding.UTF8, _contentType));
 
                 var content = await response.Content.ReadAsStringAsync();
 
-                JsonSerializerSettings aner = new JsonSerializerSettings();
+                var dashboard = JsonConvert.DeserializeObject<DashboardAtributos>(content);
 
-                var estus = JsonConvert.DeserializeObject<DashboardAtributos>(content,aner);
-
-                return estus;
+                return dashboard;
                  
 
             }

@@ -25,22 +25,21 @@ namespace SolreLio.Servicios
             {
                 
                 
-                var jsonResutl = new JObject();
+                var jsonResult = new JObject();
                 
-                jsonResutl.Add("inicio", Settings.FechaInicio.ToString());
-                jsonResutl.Add("fin", Settings.FechaFin.ToString());
-                jsonResutl.Add("ultimas", 15);
+                jsonResult.Add("inicio", Settings.FechaInicio);
+                jsonResult.Add("fin", Settings.FechaFin);
+                jsonResult.Add("ultimas", 15);
                 _datosContratista = $"http://server.example:8080/ALBEVO/AccesoContratista/getData?inicio={Uri.EscapeDataString(Settings.FechaInicio)}&fin={Uri.EscapeDataString(Settings.FechaFin)}&correo={Uri.EscapeDataString(Settings.CorreoIniciado)}";
             
                 
-                var response = await _client.PostAsync(_datosContratista, new StringContent(jsonResutl.ToString(), System.Text.Encoding.UTF8, _contentType));
+                var response = await _client.PostAsync(_datosContratista, new StringContent(jsonResult.ToString(), System.Text.Encoding.UTF8, _contentType));
                 var content = await response.Content.ReadAsStringAsync();
             
-                JsonSerializerSettings aner = new JsonSerializerSettings();
-                var FindcontratistasVar = JsonConvert.DeserializeObject<List<DatosContratistaGrupo>>(content, aner);
-                FindcontratistasVar.ForEach(imagen => { imagen.Asistencias.ForEach(asistencia => { asistencia.idImagen= rootImage+asistencia.idImagen; });});
-                System.Console.WriteLine(FindcontratistasVar);
-                return FindcontratistasVar;
+                var contratistas = JsonConvert.DeserializeObject<List<DatosContratistaGrupo>>(content);
+                contratistas.ForEach(grupo => { grupo.Asistencias.ForEach(asistencia => { asistencia.idImagen= rootImage+asistencia.idImagen; });});
+                System.Console.WriteLine(contratistas);
+                return contratistas;
             }
             catch (Exception)
             {

@@ -26,22 +26,21 @@ namespace SolreLio.Servicios
         {
             try
             {
-                var jsonResutl = new JObject();
-                jsonResutl.Add("inicio", Settings.FechaInicio.ToString());
-                jsonResutl.Add("fin", Settings.FechaFin.ToString());
-                jsonResutl.Add("correo", Settings.CorreoIniciado);
-                jsonResutl.Add("empresa", Settings.IdCorporativo);
-                jsonResutl.Add("sucursal", Settings.Idsucursal);
-                jsonResutl.Add("departamento", Settings.IdDepartamento);
+                var jsonResult = new JObject();
+                jsonResult.Add("inicio", Settings.FechaInicio);
+                jsonResult.Add("fin", Settings.FechaFin);
+                jsonResult.Add("correo", Settings.CorreoIniciado);
+                jsonResult.Add("empresa", Settings.IdCorporativo);
+                jsonResult.Add("sucursal", Settings.Idsucursal);
+                jsonResult.Add("departamento", Settings.IdDepartamento);
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    var response = await _client.PostAsync(_datoAsistencia, new StringContent(jsonResutl.ToString(), Encoding.UTF8, _contentType));
+                    var response = await _client.PostAsync(_datoAsistencia, new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
                     var content = await response.Content.ReadAsStringAsync();
-                    JsonSerializerSettings aner = new JsonSerializerSettings();
-                    List<DatosAccesos> masAccesos = JsonConvert.DeserializeObject<List<DatosAccesos>>(content, aner);
-                    masAccesos.ForEach(imagen=>
+                    List<DatosAccesos> masAccesos = JsonConvert.DeserializeObject<List<DatosAccesos>>(content);
+                    masAccesos.ForEach(grupo =>
                     {
-                        imagen.Asistencias.ForEach(asistencia =>
+                        grupo.Asistencias.ForEach(asistencia =>
                         {
                             asistencia.IdImageUrl = asistencia.Id;
                         });

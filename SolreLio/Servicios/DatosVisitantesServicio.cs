@@ -25,8 +25,8 @@ namespace SolreLio.Servicios
             try
             {
                 var jsonResult = new JObject();
-                jsonResult.Add("inicio", Settings.FechaInicio.ToString());
-                jsonResult.Add("fin", Settings.FechaFin.ToString());
+                jsonResult.Add("inicio", Settings.FechaInicio);
+                jsonResult.Add("fin", Settings.FechaFin);
                 jsonResult.Add("sucursal", Settings.Idsucursal);
 
                 _datosVisitantes =
@@ -37,15 +37,13 @@ namespace SolreLio.Servicios
                 
                 var content = await response.Content.ReadAsStringAsync();
                 
-                JsonSerializerSettings aner = new JsonSerializerSettings();
+                var visitantes = JsonConvert.DeserializeObject<List<DatosVisitantesGrupo>>(content);
                 
-                var FindvisitantesVar = JsonConvert.DeserializeObject<List<DatosVisitantesGrupo>>(content, aner);
-                
-                FindvisitantesVar.ForEach(imagen => { imagen.Asistencias.ForEach(asistencia => { asistencia.idImagen = rootImage+asistencia.idImagen; }); });
+                visitantes.ForEach(grupo => { grupo.Asistencias.ForEach(asistencia => { asistencia.idImagen = rootImage+asistencia.idImagen; }); });
 
-                System.Console.WriteLine(FindvisitantesVar);
+                System.Console.WriteLine(visitantes);
 
-                return FindvisitantesVar;
+                return visitantes;
             }
             catch (Exception) { return null; }
 

@@ -15,7 +15,7 @@ namespace SolreLio.Servicios
 {
     internal class DepMasRetardosServicio
     {
-        private string _contenType = "Application/json";
+        private string _contentType = "Application/json";
         private string _depconretardos = "http://server.example:8080/ALBEVO/Asistencia/getAsistenciasTardiasPorDepartamento";
 
         private HttpClient _client = new HttpClient();
@@ -23,17 +23,16 @@ namespace SolreLio.Servicios
         public async Task<List<DepconRetardos>> DatosDepRetardos()
         {
             var jsonResult = new JObject();
-            jsonResult.Add("inicio", Settings.FechaInicio.ToString());
-            jsonResult.Add("fin", Settings.FechaFin.ToString());
+            jsonResult.Add("inicio", Settings.FechaInicio);
+            jsonResult.Add("fin", Settings.FechaFin);
             jsonResult.Add("correo", Settings.CorreoIniciado);
             jsonResult.Add("empresa", Settings.IdCorporativo);
 
                 var response = await _client.PostAsync(_depconretardos,
-               new StringContent(jsonResult.ToString(), Encoding.UTF8, _contenType));
+               new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
 
                 var content = await response.Content.ReadAsStringAsync();
-                JsonSerializerSettings aner = new JsonSerializerSettings();
-                List<DepconRetardos> depconretardos = JsonConvert.DeserializeObject<List<DepconRetardos>>(content, aner);
+                List<DepconRetardos> depconretardos = JsonConvert.DeserializeObject<List<DepconRetardos>>(content);
 
                 return depconretardos;
         }

@@ -23,8 +23,8 @@ namespace SolreLio.Servicios
             try
             {
                 var jsonResult = new JObject();
-                jsonResult.Add("inicio", Settings.FechaInicio.ToString());
-                jsonResult.Add("fin", Settings.FechaFin.ToString());
+                jsonResult.Add("inicio", Settings.FechaInicio);
+                jsonResult.Add("fin", Settings.FechaFin);
                 jsonResult.Add("correo", Settings.CorreoIniciado);
                 jsonResult.Add("empresa", Settings.IdCorporativo);
                 jsonResult.Add("sucursal", Settings.Idsucursal);
@@ -34,11 +34,10 @@ namespace SolreLio.Servicios
                 {
                     var response = await _client.PostAsync(_statusEmpleado,new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
                     var content = await response.Content.ReadAsStringAsync();
-                    JsonSerializerSettings aner = new JsonSerializerSettings();
-                    List<EstatusEmpleado> statusEmpleado = JsonConvert.DeserializeObject<List<EstatusEmpleado>>(content,aner);
-                    statusEmpleado.ForEach(imagen =>
+                    List<EstatusEmpleado> statusEmpleado = JsonConvert.DeserializeObject<List<EstatusEmpleado>>(content);
+                    statusEmpleado.ForEach(estatus =>
                     {
-                        imagen.ImagenUrl = imagen.Empleado.id;
+                        estatus.ImagenUrl = estatus.Empleado.id;
                     }
                     );
 

@@ -28,8 +28,7 @@ namespace SolreLio.Servicios
                 {
                     var response = await _client.PostAsync(_informacionChecadores,new StringContent(jsonResult.ToString(), Encoding.UTF8, _contentType));
                     var content = await response.Content.ReadAsStringAsync();
-                    JsonSerializerSettings aner = new JsonSerializerSettings();
-                    List<Checadores> checadores = JsonConvert.DeserializeObject<List<Checadores>>(content,aner);
+                    List<Checadores> checadores = JsonConvert.DeserializeObject<List<Checadores>>(content);
                     System.Console.WriteLine(checadores);
                     return checadores;
                 }

@@ -41,13 +41,13 @@ namespace SolreLio.Servicios
                     // create request Post
                     var response = await _client.PostAsync(_datoJornada, contenidoPeticion);
                     var ContenidoJson = await response.Content.ReadAsStringAsync();
-                    var Adapter = new JsonSerializerSettings
+                    var ajustes = new JsonSerializerSettings
                     {
                         NullValueHandling = NullValueHandling.Ignore,
                         MissingMemberHandling = MissingMemberHandling.Ignore
                     };
 
-                    var datoJornadaModelos = JsonConvert.DeserializeObject<List<DatoJornadaModelo>>(ContenidoJson, Adapter);
+                    var datoJornadaModelos = JsonConvert.DeserializeObject<List<DatoJornadaModelo>>(ContenidoJson, ajustes);
                     Console.WriteLine(datoJornadaModelos);
                     return datoJornadaModelos;
                 }

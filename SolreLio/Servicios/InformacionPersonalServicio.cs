@@ -11,7 +11,7 @@ namespace SolreLio.Servicios
 {
     public class InformacionPersonalServicio
     {
-        private string _contenType = "application/json";
+        private string _contentType = "application/json";
 
         public string _informacionempleado = "http://server.asistencia.example:8080/ALBEVO/empleado/getDetallesEmpleado";
 
@@ -28,18 +28,14 @@ namespace SolreLio.Servicios
             var parametros = new JObject();
             parametros.Add("correo", Settings.CorreoIniciado);
             parametros.Add("empleadoId", Settings.IdEmpleado);
-            var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+            var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contentType);
 
             // create request Post
             var response = await _client.PostAsync(_informacionempleado, contenidoPeticion);
             var ContenidoJson = await response.Content.ReadAsStringAsync();
-            var Adapter = new JsonSerializerSettings
-            {
 
-            };
-
-            var EmpleadoInfor = JsonConvert.DeserializeObject<DatosPersonalEmpleado>(ContenidoJson, Adapter);
-            return EmpleadoInfor;
+            var empleado = JsonConvert.DeserializeObject<DatosPersonalEmpleado>(ContenidoJson);
+            return empleado;
         }
 
 

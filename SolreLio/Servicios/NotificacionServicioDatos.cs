@@ -11,7 +11,7 @@ namespace SolreLio.Servicios
 {
     public class NotificacionServicioDatos
     {
-        private string _contenType = "application/json";
+        private string _contentType = "application/json";
         public string _informacionNotificacion = "http://server.asistencia.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil";
 
         private HttpClient _client;
@@ -28,18 +28,14 @@ namespace SolreLio.Servicios
             {
                 var parametros = new JObject();
                 parametros.Add("correo", Settings.CorreoIniciado);
-                var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+                var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contentType);
 
                 // create request Post
                 var response = await _client.PostAsync(_informacionNotificacion, contenidoPeticion);
                 var ContenidoJson = await response.Content.ReadAsStringAsync();
-                var Adapter = new JsonSerializerSettings
-                {
 
-                };
-
-                var Dato = JsonConvert.DeserializeObject<Notificacion>(ContenidoJson, Adapter);
-                return Dato;
+                var notificacion = JsonConvert.DeserializeObject<Notificacion>(ContenidoJson);
+                return notificacion;
             }
             catch (Exception e)
             {

@@ -42,21 +42,17 @@ namespace SolreLio.Servicios
                 // create request Post
                 var response = await _client.PostAsync(_datoRetardosEmpleado, contenidoPeticion);
                 var ContenidoJson = await response.Content.ReadAsStringAsync();
-                var Adapter = new JsonSerializerSettings
-                {
 
-                };
+                var retardos = JsonConvert.DeserializeObject<List<AsistenciaRetardo>>(ContenidoJson);
 
-                var AsistentesRetardos = JsonConvert.DeserializeObject<List<AsistenciaRetardo>>(ContenidoJson, Adapter);
-
-                AsistentesRetardos.ForEach(retardo =>
+                retardos.ForEach(retardo =>
                 {
                     retardo.Asistencias.ForEach(asistencia =>
                     {
                         asistencia.Id = rootImage + asistencia.Id;
                     });
                 });
-                return AsistentesRetardos;
+                return retardos;
             }
             
             return null;

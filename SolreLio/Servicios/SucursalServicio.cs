@@ -12,7 +12,7 @@ namespace SolreLio.Servicios
 {
     class SucursalServicio
     {
-        private string _contenType = "Application/json";
+        private string _contentType = "Application/json";
 
         private string _sucursales = "http://server.asistencia.example:8080/ALBEVO/Sucursal/getSucursalesFromApp";
 
@@ -27,18 +27,14 @@ namespace SolreLio.Servicios
             var parametros = new JObject();
             parametros.Add("correo", Settings.CorreoIniciado);
             parametros.Add("empresa", Settings.IdCorporativo);
-            var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contenType);
+            var contenidoPeticion = new StringContent(parametros.ToString(), Encoding.UTF8, _contentType);
 
             var response = await _client.PostAsync(_sucursales, contenidoPeticion);
             //Peticion Http
             var ContenidoJson = await response.Content.ReadAsStringAsync();
-            var Adapter = new JsonSerializerSettings
-            {
-
-            };
             //parseo json
-            var Sucursales = JsonConvert.DeserializeObject<List<Sucursal>>(ContenidoJson, Adapter);
-            return Sucursales;
+            var sucursales = JsonConvert.DeserializeObject<List<Sucursal>>(ContenidoJson);
+            return sucursales;
         }
 
         
