@@ -35,20 +35,18 @@ namespace SolreLio.View
                     });
 
 
-                    datosEmpleados.ForEach(imagen => { 
+                    datosEmpleados.ForEach(grupo => { 
                         // Every image path is rewritten in place. For example, "a.jpg" becomes
                         // rootImage + "a.jpg?width=360&heigth=200". This is safe only because the
                         // list is fetched anew on each appearance.
-                        imagen.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = rootImage + asistencia.IdImageUrl + "?width=360&heigth=200");
+                        grupo.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = rootImage + asistencia.IdImageUrl + "?width=360&heigth=200");
                     });
 
-
-                    var informacion = new List<DatosAccesos>(datosEmpleados);
 
                     // A new collection is built on every appearance and replaces the previous
                     // ItemsSource instead of adding to it.
                     grouped = new ObservableCollection<ListViewGroup>();
-                    foreach (var item in informacion)
+                    foreach (var item in datosEmpleados)
                     {
                         // One group per date entry. Long and short names are the same date, so the
                         // jump list shows full dates.
@@ -66,8 +64,8 @@ namespace SolreLio.View
                     activityIndicator.IsVisible = false;
                     VerListaEmpleado.ItemsSource = grouped;
                     VerListaEmpleado.IsVisible = true;
-                    // The groups already hold the record objects through the copied list, so
-                    // clearing the source list does not empty the bound groups.
+                    // The groups already hold the record objects, so clearing the source list does
+                    // not empty the bound groups.
                     datosEmpleados.Clear();
                     bgNoAccesos.IsVisible = false;
                     NoAccesosLabel.IsVisible = false;
@@ -87,12 +85,10 @@ namespace SolreLio.View
                 {
                     if (datosVisitantes.Any())
                     {
-                        List<DatosVisitantesGrupo> visitantes = new List<DatosVisitantesGrupo>(datosVisitantes);
-
                         // Same grouping as the employee tab, but without the date, access-type or
                         // image-URL rewrites.
                         groupedVisitantes = new ObservableCollection<ListViweAsitencia>();
-                        foreach (var item in visitantes)
+                        foreach (var item in datosVisitantes)
                         {
                             var groupVisi = new ListViweAsitencia
                             {
@@ -132,13 +128,10 @@ namespace SolreLio.View
                 {
                     if (datosContratistas.Any())
                     {
-
-                        List<DatosContratistaGrupo> contratistas = new List<DatosContratistaGrupo>(datosContratistas);
-                       
                         // Same grouping as the employee tab, but contractor records are shown
                         // unmodified.
                         groupedContratistas = new ObservableCollection<ListViweContratistas>();
-                        foreach (var item in contratistas)
+                        foreach (var item in datosContratistas)
                         {
                             var groupContratis = new ListViweContratistas
                             {

@@ -41,13 +41,13 @@ namespace SolreLio.View
 				};
 				fechaLabel.SetBinding(Label.TextProperty, "fecha");
 
-				var stackLayout = new StackLayout
+				var datosLayout = new StackLayout
 				{
 					HorizontalOptions = LayoutOptions.StartAndExpand
 				};
-				stackLayout.Children.Add(nombreLabel);
-				stackLayout.Children.Add(tipoAccesoLabel);
-				stackLayout.Children.Add(fechaLabel);
+				datosLayout.Children.Add(nombreLabel);
+				datosLayout.Children.Add(tipoAccesoLabel);
+				datosLayout.Children.Add(fechaLabel);
 
 				var checadorLabel = new Label
 				{
@@ -55,21 +55,21 @@ namespace SolreLio.View
 					TextColor = GetColorResource("subtituloLista")
 				};
 
-				var stackLayout2 = new StackLayout();
-				stackLayout2.Children.Add(checadorLabel);
+				var checadorLayout = new StackLayout();
+				checadorLayout.Children.Add(checadorLabel);
 
-				var stackLayout3 = new StackLayout
+				var filaLayout = new StackLayout
 				{
 					Orientation = StackOrientation.Horizontal,
 					Padding = new Thickness(5.0, 0.0, 20.0, 0.0)
 				};
-				stackLayout3.Children.Add(image);
-				stackLayout3.Children.Add(stackLayout);
-				stackLayout3.Children.Add(stackLayout2);
+				filaLayout.Children.Add(image);
+				filaLayout.Children.Add(datosLayout);
+				filaLayout.Children.Add(checadorLayout);
 
 				return new ViewCell
 				{
-					View = stackLayout3
+					View = filaLayout
 				};
 			});
 		}

@@ -69,21 +69,18 @@ namespace SolreLio.View
             // not from a previously built URL.
             ListaEmpleados.ForEach(imagen => imagen.Asistencias.ForEach(asistencia => asistencia.IdImageUrl = (rootImage + asistencia.IdImageUrl + "?width=360&heigth=200")));
 
-            // Shallow copy: the DatosAccesos objects are shared with ListaEmpleados.
-            List<DatosAccesos> Cuenta = new List<DatosAccesos>(ListaEmpleados);
-
             // Replaced, not cleared, so the search and filter handlers always work on the latest
             // load.
             grouped = new ObservableCollection<ListViewGroup>();
-            foreach (DatosAccesos acceso in Cuenta)
+            foreach (DatosAccesos acceso in ListaEmpleados)
             {
                 // One group per date, with the group's date used as both the long and short
                 // header.
                 var g = new ListViewGroup { LongName = acceso.Fecha, ShortName = acceso.Fecha };
 
-                foreach (Asistencia acce in acceso.Asistencias)
+                foreach (Asistencia asistencia in acceso.Asistencias)
                 {
-                    g.Add(acce);
+                    g.Add(asistencia);
                 }
 
                 grouped.Add(g);
@@ -117,26 +114,17 @@ namespace SolreLio.View
             switch (tipoAcceso)
             {
                 case "SalidaComer":
-                    if (tipoAcceso == "SalidaComer")
-                    {
-                        tipoAccesoString = "Salida a comer";
-                        Console.WriteLine("Case 1" + tipoAccesoString);
-                    }
+                    tipoAccesoString = "Salida a comer";
+                    Console.WriteLine("Case 1" + tipoAccesoString);
                     break;
                 case "EntradaComer":
-                    if (tipoAcceso=="EntradaComer"){
-                        tipoAccesoString = "Entrada de comer";
-                    }
+                    tipoAccesoString = "Entrada de comer";
                     break;
                 case "SalidaEnTurno":
-                    if (tipoAcceso=="SalidaEnTurno"){
-                        tipoAccesoString = "Salida en turno";
-                    }
+                    tipoAccesoString = "Salida en turno";
                     break;
                 case "EntradaEnTurno":
-                    if (tipoAcceso=="EntradaEnTurno"){
-                        tipoAccesoString = "Entrada en turno";
-                    }
+                    tipoAccesoString = "Entrada en turno";
                     break;
                 default:
                     tipoAccesoString = tipoAcceso;
@@ -151,7 +139,7 @@ namespace SolreLio.View
         /// </summary>
         private async void SearchBar_Empleados(object sender, TextChangedEventArgs e)
         {
-            var acceee = await _servicio.FinDatosEmpleado();
+            await _servicio.FinDatosEmpleado();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerListaEmpleado.ItemsSource = grouped;
@@ -160,10 +148,10 @@ namespace SolreLio.View
             {
                 ObservableCollection<ListViewGroup> listaEmpleados = new ObservableCollection<ListViewGroup>();
                 // grouped holds what OnAppearing or a refresh last loaded.
-                foreach (ListViewGroup fechasRevel in grouped)
+                foreach (ListViewGroup grupo in grouped)
                 {
-                    var asisEmple = new ListViewGroup { LongName = fechasRevel.LongName, ShortName = fechasRevel.ShortName };
-                    foreach (Asistencia empleado in fechasRevel)
+                    var asisEmple = new ListViewGroup { LongName = grupo.LongName, ShortName = grupo.ShortName };
+                    foreach (Asistencia empleado in grupo)
                     {
                         if (empleado.NombreCompleto.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
@@ -183,7 +171,7 @@ namespace SolreLio.View
 
         private async void SearchBar_Visitantes(object sender, TextChangedEventArgs e)
         {
-            var ListaV = await _servicioVisi.FinDatosVisitantes();
+            await _servicioVisi.FinDatosVisitantes();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerLista.ItemsSource = groupedVisitantes;
@@ -192,14 +180,14 @@ namespace SolreLio.View
             {
                 ObservableCollection<ListViweAsitencia> listaVisi = new ObservableCollection<ListViweAsitencia>();
                 // Iterates groupedVisitantes, the collection the search uses for the visitor tab.
-                foreach (ListViweAsitencia dt in groupedVisitantes)
+                foreach (ListViweAsitencia grupo in groupedVisitantes)
                 {
-                    var tipoVisi = new ListViweAsitencia { FechaVisitante = dt.FechaVisitante, FechaShortVisi = dt.FechaShortVisi };
-                    foreach (DatosVisitantes emple in dt)
+                    var tipoVisi = new ListViweAsitencia { FechaVisitante = grupo.FechaVisitante, FechaShortVisi = grupo.FechaShortVisi };
+                    foreach (DatosVisitantes visitante in grupo)
                     {
-                        if (emple.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
+                        if (visitante.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
-                            tipoVisi.Add(emple);
+                            tipoVisi.Add(visitante);
                         }
                     }
                     if (tipoVisi.Count != 0)
@@ -213,7 +201,7 @@ namespace SolreLio.View
 
         private async void SearchBar_Contratista(object sender, TextChangedEventArgs e)
         {
-            var ListaC = await _servicioContratis.DatosContratistasFinal();
+            await _servicioContratis.DatosContratistasFinal();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerListaContratis.ItemsSource = groupedContratistas;
@@ -224,14 +212,14 @@ namespace SolreLio.View
 
                 // Iterates groupedContratistas, the collection the search uses for the contractor
                 // tab.
-                foreach (ListViweContratistas dt2 in groupedContratistas)
+                foreach (ListViweContratistas grupo in groupedContratistas)
                 {
-                    var tipoContratis = new ListViweContratistas { FechaContratistas = dt2.FechaContratistas, FechaShorContra = dt2.FechaShorContra };
-                    foreach (DatosContratistas empleado2 in dt2)
+                    var tipoContratis = new ListViweContratistas { FechaContratistas = grupo.FechaContratistas, FechaShorContra = grupo.FechaShorContra };
+                    foreach (DatosContratistas contratista in grupo)
                     {
-                        if (empleado2.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
+                        if (contratista.nombre.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
-                            tipoContratis.Add(empleado2);
+                            tipoContratis.Add(contratista);
                         }
                     }
                     if (tipoContratis.Count != 0)
@@ -265,28 +253,27 @@ namespace SolreLio.View
             // The selected employee's id is stored in Settings so the details page can read it
             // alongside the constructor arguments.
             Settings.IdEmpleado = string.Empty;
-            Asistencia empleados = (Asistencia)e.SelectedItem;
-            Settings.IdEmpleado = empleados.EmpleadoId;
+            Asistencia asistencia = (Asistencia)e.SelectedItem;
+            Settings.IdEmpleado = asistencia.EmpleadoId;
 
-            Navigation.PushAsync(new InformacionDetallada_Empleado(empleados.NombreCompleto, empleados.EmpleadoId ));
+            Navigation.PushAsync(new InformacionDetallada_Empleado(asistencia.NombreCompleto, asistencia.EmpleadoId ));
         }
 
         private void VerLista_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            DatosVisitantes visitantes = (DatosVisitantes)e.SelectedItem;
-            Navigation.PushAsync(new FotoGrande(visitantes.idImagen));
+            DatosVisitantes visitante = (DatosVisitantes)e.SelectedItem;
+            Navigation.PushAsync(new FotoGrande(visitante.idImagen));
         }
 
         private void VerListaContratis_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            DatosContratistas contratis = (DatosContratistas)e.SelectedItem;
-            Navigation.PushAsync(new FotoGrande(contratis.idImagen));
+            DatosContratistas contratista = (DatosContratistas)e.SelectedItem;
+            Navigation.PushAsync(new FotoGrande(contratista.idImagen));
 
         }
 
         private async void Handle_Activated(object sender, EventArgs e)
         {
-            var toolbarItem = (ToolbarItem)sender;
             // The options must match CadenaSeparada values exactly; "Entrada" and "Salida" rely on
             // the pass-through in FormatoCadena.
             string action = await this.DisplayActionSheet("seleccione", "cancelar", null, "Todos", "Entrada", "Salida", "Salida a comer", "Entrada de comer", "Salida en turno", "Entrada en turno");
@@ -305,15 +292,15 @@ namespace SolreLio.View
 
                 for (int i = 0; i < asistenciasAgrupadas.Count; i++)
                 {
-                    var d = asistenciasAgrupadas[i];
+                    var grupo = asistenciasAgrupadas[i];
 
-                    var aux = d.Where(n => action.Equals(n.TipoAcceso.CadenaSeparada)).ToList();
+                    var coincidencias = grupo.Where(n => action.Equals(n.TipoAcceso.CadenaSeparada)).ToList();
 
                     // A new group is built so the original groups in grouped keep all their
                     // records and can be shown again unfiltered.
-                    asistenciasAgrupadas[i] = new ListViewGroup { LongName = d.LongName, ShortName = d.ShortName };
+                    asistenciasAgrupadas[i] = new ListViewGroup { LongName = grupo.LongName, ShortName = grupo.ShortName };
 
-                    aux.ForEach(a => asistenciasAgrupadas[i].Add(a));
+                    coincidencias.ForEach(a => asistenciasAgrupadas[i].Add(a));
                 }
             }
             else
