@@ -29,11 +29,11 @@ namespace SolreLio.View
           List<EstatusEmpleado>Estatus;          
           // A null result means the service could not be reached; every other path dereferences
           // the list without a null check.
-          Estatus = (List<EstatusEmpleado>)  await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+          Estatus = await _servicio.ObtenerEstatusEmpleado();
             if (Estatus != null)
             {
                 //MOSTRAR EMPLEADOS SE ASISTENCIA
-                Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
+                Estatus.ForEach(estatus => estatus.Empleado.id = rootImage + estatus.Empleado.id + "?width=360&heigth=200");
 
                 Estatus = Estatus.OrderBy(o => o.Presente).ToList();
                 Estatus.ForEach(e => e.fechaTranscurrido = Fecha(e.Fecha));
@@ -52,7 +52,7 @@ namespace SolreLio.View
             }
             else
             {
-                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo());
             }
 
           
@@ -66,12 +66,11 @@ namespace SolreLio.View
         {
             // The format must match the server string exactly, or ParseExact throws and ends the
             // whole load, because the call runs inside ForEach with no catch.
-            DateTime a = DateTime.ParseExact(fecha, "dd/MM/yyyy H:mm:sss", new CultureInfo("es-ES"));
-            DateTime now = System.DateTime.Now;
+            DateTime registro = DateTime.ParseExact(fecha, "dd/MM/yyyy H:mm:sss", new CultureInfo("es-ES"));
 
             // The elapsed time is measured against the device's local clock, so a future server
             // time gives negative values.
-            fechaTranscurrido = now.Subtract(a);
+            fechaTranscurrido = DateTime.Now.Subtract(registro);
             Console.WriteLine(fechaTranscurrido.Days);
             Console.WriteLine(fechaTranscurrido.Hours);
             Console.WriteLine(fechaTranscurrido.TotalDays);
@@ -97,17 +96,17 @@ namespace SolreLio.View
 
         private async void Handle_Refreshing(object sender, EventArgs e)
         {
-            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado();
             // A null list means the server could not be reached, as in OnAppearing.
             if (Estatus == null)
             {
                 listaStatus.IsRefreshing = false;
                 Xcodigo.IsRefreshing = false;
-                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo());
                 return;
             }
             //MOSTRAR EMPLEADOS SE ASISTENCIA
-            Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
+            Estatus.ForEach(estatus => estatus.Empleado.id = rootImage + estatus.Empleado.id + "?width=360&heigth=200");
             Estatus = Estatus.OrderBy(o => o.Presente).ToList();
             Estatus.ForEach(e => e.fechaTranscurrido = Fecha(e.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
@@ -157,18 +156,18 @@ namespace SolreLio.View
         private async void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Every keystroke refetches from the server.
-            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado();
             // A null list means the server could not be reached, as in OnAppearing.
             if (Estatus == null)
             {
-                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo());
                 return;
             }
-            Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
+            Estatus.ForEach(estatus => estatus.Empleado.id = rootImage + estatus.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
             //MOSTRAR EMPLEADOS SE ASISTENCIA
-            List<EstatusEmpleado> Nuevo = Estatus.FindAll(item => item.Presente == true);
+            List<EstatusEmpleado> presentes = Estatus.FindAll(item => item.Presente == true);
 
             // An empty query restores the full present list instead of filtering on an empty
             // string.
@@ -181,24 +180,24 @@ namespace SolreLio.View
 
             else
                 listaStatus.ItemsSource =
-                from x in Nuevo where x.Empleado.nombreCompleto.ToLower().Contains(e.NewTextValue.ToLower())
+                from x in presentes where x.Empleado.nombreCompleto.ToLower().Contains(e.NewTextValue.ToLower())
                 select x;
         }
 
         private async void SearchBar_TextChanged_1(object sender, TextChangedEventArgs e)
         {
             //MOSTRAR EMPLEADOS NO ASISTENCIA
-            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado().ConfigureAwait(true);
+            List<EstatusEmpleado> Estatus = await _servicio.ObtenerEstatusEmpleado();
             // A null list means the server could not be reached, as in OnAppearing.
             if (Estatus == null)
             {
-                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo()).ConfigureAwait(true);
+                await Navigation.PushAsync(new vistasNoconexion.ServerNoActivo());
                 return;
             }
-            Estatus.ForEach(imagen => imagen.Empleado.id = rootImage + imagen.Empleado.id + "?width=360&heigth=200");
+            Estatus.ForEach(estatus => estatus.Empleado.id = rootImage + estatus.Empleado.id + "?width=360&heigth=200");
             Estatus.ForEach(t => t.fechaTranscurrido = Fecha(t.Fecha));
             Estatus.ForEach(e => e.TipoAcceso.CadenaSeparada = FormatCadena(e.TipoAcceso.name));
-            List<EstatusEmpleado> Nuevo = Estatus.FindAll(item => item.Presente == false);
+            List<EstatusEmpleado> ausentes = Estatus.FindAll(item => item.Presente == false);
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 Xcodigo.ItemsSource = Estatus.FindAll(item => item.Presente == false);
@@ -206,7 +205,7 @@ namespace SolreLio.View
 
             else
                 Xcodigo.ItemsSource =
-                from x in Nuevo where x.Empleado.nombreCompleto.ToLower().Contains(e.NewTextValue.ToLower())
+                from x in ausentes where x.Empleado.nombreCompleto.ToLower().Contains(e.NewTextValue.ToLower())
                 select x;
         }
 
@@ -225,10 +224,9 @@ namespace SolreLio.View
                 return;
 
             //CONECCION A LA IMAGEN GRANDE
-            var url = rootImage + item.ImagenUrl;
             // The URL is written back onto the item, so choosing the same entry again prefixes the
             // root a second time.
-            item.ImagenUrl = url;
+            item.ImagenUrl = rootImage + item.ImagenUrl;
             Navigation.PushAsync(new vistasFotosGrandes.FotoGrande(item.ImagenUrl));
         }
     }

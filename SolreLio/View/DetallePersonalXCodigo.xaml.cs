@@ -16,7 +16,7 @@ namespace SolreLio.View
     {
         private ObservableCollection<ListViewGroup> grouped = new ObservableCollection<ListViewGroup>();
         private AsistenciaChecadaManualServicio _servicioChecadaManual = new AsistenciaChecadaManualServicio();
-        private string rootImage2 = "http://media-server.example:8080/ALBEVO/empleado/getImage/";
+        private string rootImageEmpleado = "http://media-server.example:8080/ALBEVO/empleado/getImage/";
         private string rootImage = "http://media-server.example:8080/ALBEVO/asistencia/getImage/";
         public DetallePersonalXCodigo ()
 		{
@@ -30,32 +30,22 @@ namespace SolreLio.View
         /// </summary>
         private string FormatCadena(string name)
         {
-            string variable = "";
+            string cadena = "";
             switch (name)
             {
                 case "SalidaComer":
-                    {
-                        if(name == "SalidaComer")
-                        {
-                            variable = "Salida a Comer";
-                            Console.WriteLine("Case 1" + variable);
-                        }
-                       break;
-                    }
+                    cadena = "Salida a Comer";
+                    Console.WriteLine("Case 1" + cadena);
+                    break;
                 case "EntradaComer":
-                    {
-                        if (name == "EntradaComer")
-                        {
-                            variable = "Entrada de Comer";
-                            Console.WriteLine("Case 1");
-                        }
-                        break;
-                    }
+                    cadena = "Entrada de Comer";
+                    Console.WriteLine("Case 1");
+                    break;
                 default:
-                    variable = name;
+                    cadena = name;
                     break;
             }
-            return variable;
+            return cadena;
         }
 
         void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
@@ -70,27 +60,27 @@ namespace SolreLio.View
             {
                 // Each group is copied with only the matching rows, and groups left with no rows
                 // are dropped so no empty date header is shown.
-                ObservableCollection<ListViewGroup> obsArr = new ObservableCollection<ListViewGroup>();
+                ObservableCollection<ListViewGroup> filtrados = new ObservableCollection<ListViewGroup>();
                 foreach (ListViewGroup group in grouped)
                 {
-                    ListViewGroup temp = new ListViewGroup();
-                    temp.LongName = group.LongName;
-                    temp.ShortName = group.ShortName;
-                    foreach (Asistencia asis in group)
+                    ListViewGroup grupoFiltrado = new ListViewGroup();
+                    grupoFiltrado.LongName = group.LongName;
+                    grupoFiltrado.ShortName = group.ShortName;
+                    foreach (Asistencia asistencia in group)
                     {
                         // The match is case-insensitive and on any substring, so "ana" matches
                         // "Mariana". A null NombreCompleto throws.
-                        if (asis.NombreCompleto.ToLower().Contains(e.NewTextValue.ToLower()))
+                        if (asistencia.NombreCompleto.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
-                            temp.Add(asis);
+                            grupoFiltrado.Add(asistencia);
                         }
                     }
-                    if(temp.Count != 0)
+                    if(grupoFiltrado.Count != 0)
                     {
-                        obsArr.Add(temp);
+                        filtrados.Add(grupoFiltrado);
                     }
                 }
-                Xcodigo.ItemsSource = obsArr;
+                Xcodigo.ItemsSource = filtrados;
             }
         }
 
@@ -118,21 +108,21 @@ namespace SolreLio.View
             {
                 if (list.Any())
                 {
-                    list.ForEach(delegate (DatosAccesos retardo)
+                    list.ForEach(delegate (DatosAccesos grupo)
                     {
-                        retardo.Asistencias.ForEach(delegate (Asistencia imagen1)
+                        grupo.Asistencias.ForEach(delegate (Asistencia asistencia)
                         {
                             // OnAppearing runs each time the page shows, and it rewrites Id,
                             // EmpleadoId and Fecha in place on the items the service returns, so
                             // the fields carry display values after this point.
-                            imagen1.Id = rootImage + imagen1.Id + "?width=360&heigth=200";
+                            asistencia.Id = rootImage + asistencia.Id + "?width=360&heigth=200";
                         });
                     });
-                    list.ForEach(delegate (DatosAccesos manual)
+                    list.ForEach(delegate (DatosAccesos grupo)
                     {
-                        manual.Asistencias.ForEach(delegate (Asistencia imagen2)
+                        grupo.Asistencias.ForEach(delegate (Asistencia asistencia)
                         {
-                            imagen2.EmpleadoId = rootImage2 + imagen2.EmpleadoId + "?width=360&heigth=200";
+                            asistencia.EmpleadoId = rootImageEmpleado + asistencia.EmpleadoId + "?width=360&heigth=200";
                         });
                     });
                     //Formats
@@ -154,18 +144,16 @@ namespace SolreLio.View
                         });
                     });
 
-                    List<DatosAccesos> DataListView = new List<DatosAccesos>(list);
-
                     //LISTVIEW
                     grouped = new ObservableCollection<ListViewGroup>();
                     // One group per date returned by the service, with the date as both header
                     // texts and its check-ins kept in service order.
-                    foreach (DatosAccesos li in DataListView){
-                        ListViewGroup lvg = new ListViewGroup { LongName = li.Fecha, ShortName = li.Fecha };
-                        foreach (Asistencia a in li.Asistencias){
-                            lvg.Add(a);
+                    foreach (DatosAccesos accesos in list){
+                        ListViewGroup grupo = new ListViewGroup { LongName = accesos.Fecha, ShortName = accesos.Fecha };
+                        foreach (Asistencia asistencia in accesos.Asistencias){
+                            grupo.Add(asistencia);
                         }
-                        grouped.Add(lvg);
+                        grouped.Add(grupo);
                     }
                     activityIndicator.IsVisible = false;
                     busca.IsVisible = true;

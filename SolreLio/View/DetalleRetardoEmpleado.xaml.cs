@@ -49,28 +49,28 @@ namespace SolreLio.View
             }
             else
             {
-                var tempList = new ObservableCollection<ListViewGroup>();
+                var filtrados = new ObservableCollection<ListViewGroup>();
                 foreach (ListViewGroup group in grouped)
                 {
                     // The date names are copied so that the filtered groups keep their date
                     // headers.
-                    var t = new ListViewGroup { LongName = group.LongName, ShortName = group.ShortName };
+                    var grupoFiltrado = new ListViewGroup { LongName = group.LongName, ShortName = group.ShortName };
                     foreach (var item in group)
                     {
                         // Lowercasing both sides makes the name match a case-insensitive substring
                         // search.
                         if (item.NombreCompleto.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
-                            t.Add(item);
+                            grupoFiltrado.Add(item);
                         }
                     }
                     // Dates with no matching employee are left out, so no empty headers appear.
-                    if (t.Count != 0)
+                    if (grupoFiltrado.Count != 0)
                     {
-                        tempList.Add(t);
+                        filtrados.Add(grupoFiltrado);
                     }
                 }
-                ListRetardos.ItemsSource = tempList;
+                ListRetardos.ItemsSource = filtrados;
 
             }
         }
@@ -98,21 +98,18 @@ namespace SolreLio.View
                         });
                     });
                     
-                    //Asigna el servicio a una variable
-                    var items = new List<AsistenciaRetardo>(AsistenciasTardes);
-
                     //Prepara el ObservableCollection para el ListView a detalle de la empleada
                     grouped = new ObservableCollection<ListViewGroup>();
 
                     //Crea una variable para manejar cada item necesario dentro de las CellView de la ListView
-                    foreach (var item in items)
+                    foreach (var item in AsistenciasTardes)
                     {
                         // Each date becomes one group. The header template binds LongName, so both
                         // names carry the date.
                         var group = new ListViewGroup { LongName = item.Fecha, ShortName = item.Fecha };
-                        foreach (var re in item.Asistencias)
+                        foreach (var asistencia in item.Asistencias)
                         {
-                            group.Add(re);
+                            group.Add(asistencia);
                         }
                         grouped.Add(group);
                     }
@@ -139,7 +136,7 @@ namespace SolreLio.View
             {
                 // A null answer is taken as the server being unreachable, so the no-connection
                 // page opens.
-                await Navigation.PushAsync(new ServerNoActivo() { });
+                await Navigation.PushAsync(new ServerNoActivo());
             }
 
             base.OnAppearing();

@@ -27,10 +27,9 @@ namespace SolreLio.View
             DateTime fechaFinal = DateTime.ParseExact(Helpers.Settings.FechaFin, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             startDatePicker.Date = fechaInicio;
             endDatePicker.Date = fechaFinal;
-            DateTime fechaMaxima = DateTime.Now;
             // Caps the end date at the moment the page opens; the start picker's maximum follows
             // the end picker's Date, so neither date can pass today.
-            endDatePicker.MaximumDate = fechaMaxima;
+            endDatePicker.MaximumDate = DateTime.Now;
             // Hidden until OnAppearing gets a non-null company list back from the service.
             corporativo.IsVisible = false;
         }
@@ -138,43 +137,43 @@ namespace SolreLio.View
             Helpers.Settings.Idsucursal = string.Empty;
             listaDeparta.Title = string.Empty;
             Helpers.Settings.IdDepartamento = string.Empty;
-            int position1 = empresas.SelectedIndex;
+            int posicion = empresas.SelectedIndex;
             var nuevo = empresas.SelectedItem;
             // Corporativo is filled in the same order as the empresas items, so the picker index
             // gives the matching company Id.
-            int id1 = Corporativo[position1].Id;
+            int idCorporativo = Corporativo[posicion].Id;
             Helpers.Settings.Nombrecorporativo = (string)nuevo;
-            Helpers.Settings.IdCorporativo = id1;
+            Helpers.Settings.IdCorporativo = idCorporativo;
 
 
-            List<Sucursal> lista2 = await _servicio.Sucursales();
+            List<Sucursal> listaSucursales = await _servicio.Sucursales();
 
 
 
             // The same "Todas" entry at index 0 as in OnAppearing, kept so positions line up with
             // sucursales.
-            lista2.Insert(0, new Sucursal { Id = "", Nombre = "Todas", Departamentos = new List<DepartaModel>() });
-            lista2[0].Departamentos.Add(new DepartaModel { id = "", nombre = "Todos" });
+            listaSucursales.Insert(0, new Sucursal { Id = "", Nombre = "Todas", Departamentos = new List<DepartaModel>() });
+            listaSucursales[0].Departamentos.Add(new DepartaModel { id = "", nombre = "Todos" });
 
             sucursales = new List<Sucursal>();
             departamentos = new List<DepartaModel>();
             this.lista.Items.Clear();
             this.listaDeparta.Items.Clear();
-            foreach (Sucursal item in lista2)
+            foreach (Sucursal item in listaSucursales)
             {
 
 
                 sucursales.Add(new Sucursal { Id = item.Id, Nombre = item.Nombre,Departamentos = item.Departamentos });
                 this.lista.Items.Add(item.Nombre);
                 lista.Title = "Todas";
-                Helpers.Settings.Nombresucursal = (string)lista.Title;
+                Helpers.Settings.Nombresucursal = lista.Title;
 
                 foreach (var depa in item.Departamentos)
                 {
                     departamentos.Add(depa);
                     listaDeparta.Items.Add(depa.nombre);
                     listaDeparta.Title = "Todos";
-                    Helpers.Settings.NombreDepartamento = (string)listaDeparta.Title;
+                    Helpers.Settings.NombreDepartamento = listaDeparta.Title;
                 }
 
             }
@@ -192,22 +191,21 @@ namespace SolreLio.View
                 return;
             Helpers.Settings.IdDepartamento = string.Empty;
             Helpers.Settings.NombreDepartamento = "Todos";
-            var nuevo = lista.SelectedItem;
             Helpers.Settings.Nombresucursal = (string)lista.SelectedItem;
             // Read before the await, while position still matches the current sucursales list.
             string idsucursal = sucursales[position].Id;
-            List<Sucursal> lista2 = await _servicio.Sucursales();
+            List<Sucursal> listaSucursales = await _servicio.Sucursales();
             departamentos = new List<DepartaModel>();
 
             if (position >= 0)
             {
                 Console.WriteLine(sucursales[position].Id);
 
-                Helpers.Settings.Idsucursal = (string)sucursales[position].Id;
+                Helpers.Settings.Idsucursal = sucursales[position].Id;
             }
 
             this.listaDeparta.Items.Clear();
-            foreach (Sucursal item in lista2)
+            foreach (Sucursal item in listaSucursales)
             {
                 if (idsucursal == item.Id)
                 {
@@ -248,12 +246,11 @@ namespace SolreLio.View
             if (listaDeparta.SelectedIndex != -1)
             {
                 int positionDeparta = listaDeparta.SelectedIndex;
-                var departa = listaDeparta.SelectedItem;
                 Helpers.Settings.NombreDepartamento = (string)listaDeparta.SelectedItem;               
                     if(positionDeparta>=0){
                         // departamentos is built in the same order as the listaDeparta items, so
                         // the picker position gives the matching department id.
-                        Helpers.Settings.IdDepartamento = (string)departamentos[positionDeparta].id;
+                        Helpers.Settings.IdDepartamento = departamentos[positionDeparta].id;
                     }
             }
         }
@@ -263,7 +260,7 @@ namespace SolreLio.View
             
             // Written in the same "dd-MM-yyyy" format the constructor parses when the page opens
             // again.
-            Helpers.Settings.	FechaInicio = startDatePicker.Date.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            Helpers.Settings.FechaInicio = startDatePicker.Date.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Helpers.Settings.FechaFin = endDatePicker.Date.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             Navigation.PopAsync();
         }

@@ -13,7 +13,7 @@ namespace SolreLio.View
             public string NombreCompleto { get; set; }
             public string Imagen { get; set; }
         }
-        List<DatosPersonalEmpleado> TipoAcc;
+        List<DatosPersonalEmpleado> registros;
         string rootImageRegistro = "http://api.example:8080/ALBEVO/empleado/getImage/";
         InformacionPersonalServicio _servicio = new InformacionPersonalServicio();
         public InformacionDetallada_Empleado(string NombreCompleto, string imagen)
@@ -33,40 +33,39 @@ namespace SolreLio.View
             if (datospersonal.JornadaActiva != null)
             {
                 datospersonal.JornadaActiva.Fecha = datospersonal.JornadaActiva.Fecha.Split('T')[0];
-                TipoAcc = new List<DatosPersonalEmpleado>();
+                registros = new List<DatosPersonalEmpleado>();
                 if (datospersonal.JornadaActiva.Entrada != null)
                 {   //se lo separo para que apareciera mas adecuadas
                     datospersonal.JornadaActiva.Entrada.Fecha = datospersonal.JornadaActiva.Entrada.Fecha.Split(' ')[1];
-                    TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = datospersonal.JornadaActiva.Entrada.TipoAcceso.name });
+                    registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = datospersonal.JornadaActiva.Entrada.TipoAcceso.name });
                 }
-                foreach (ActividadesyDescanzoModelo of in datospersonal.JornadaActiva.Descansos)
+                foreach (ActividadesyDescanzoModelo descanso in datospersonal.JornadaActiva.Descansos)
                 {
-                    if (of.Inicio != null)
+                    if (descanso.Inicio != null)
                     {
-                        TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = of.Inicio.TipoAcceso.name });
+                        registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = descanso.Inicio.TipoAcceso.name });
                     }
-                    if (of.Fin != null)
+                    if (descanso.Fin != null)
                     {
-                        TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = of.Fin.TipoAcceso.name });
+                        registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = descanso.Fin.TipoAcceso.name });
                     }
                 }
-                foreach (ActividadesyDescanzoModelo tuj in datospersonal.JornadaActiva.Actividades)
+                foreach (ActividadesyDescanzoModelo actividad in datospersonal.JornadaActiva.Actividades)
                 {
-                    TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = tuj.Inicio.TipoAcceso.name });
-                    if (tuj.Fin != null)
+                    registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = actividad.Inicio.TipoAcceso.name });
+                    if (actividad.Fin != null)
                     {
-                        TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = tuj.Fin.TipoAcceso.name });
+                        registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = actividad.Fin.TipoAcceso.name });
                     }
                 }
                 if (datospersonal.JornadaActiva.Salida != null)
                 {
-                    TipoAcc.Add(new DatosPersonalEmpleado() { UltimoRegistro = datospersonal.JornadaActiva.Salida.TipoAcceso.name });
+                    registros.Add(new DatosPersonalEmpleado() { UltimoRegistro = datospersonal.JornadaActiva.Salida.TipoAcceso.name });
                 }
-                List<DatosPersonalEmpleado> data = TipoAcc;
-                data.ForEach(c => { c.UltimoRegistro = FormatoCadena(c.UltimoRegistro); });
-                foreach (DatosPersonalEmpleado uyt in data)
+                registros.ForEach(c => { c.UltimoRegistro = FormatoCadena(c.UltimoRegistro); });
+                foreach (DatosPersonalEmpleado registro in registros)
                 {
-                    ut.Text = uyt.UltimoRegistro;
+                    ut.Text = registro.UltimoRegistro;
                 }
             }
             else

@@ -16,7 +16,7 @@ namespace SolreLio.View
 
 
         List<linea2> Datos;
-        List<lineatiempo> DatosAccesos;
+        List<lineatiempo> registros;
         InformacionJornadaLineaTiempo _servicio = new InformacionJornadaLineaTiempo();
         ObservableCollection<lineatiempo> employees = new ObservableCollection<lineatiempo>();
         public JornadaLineaTiempo()
@@ -35,52 +35,50 @@ namespace SolreLio.View
         {
 
             var data = await _servicio.InformacionJornada();
-            DatosAccesos = new List<lineatiempo>();
+            registros = new List<lineatiempo>();
 
-            foreach (DatoJornadaModelo Jora in data)
+            foreach (DatoJornadaModelo jornada in data)
             {
-                if (Jora.Entrada != null)
+                if (jornada.Entrada != null)
                 {
-                    DatosAccesos.Add(new lineatiempo() { tipoacceso = Jora.Entrada.TipoAcceso.name, fecha = Jora.Entrada.Fecha, foto = Jora.Entrada.Id });
+                    registros.Add(new lineatiempo() { tipoacceso = jornada.Entrada.TipoAcceso.name, fecha = jornada.Entrada.Fecha, foto = jornada.Entrada.Id });
                 }
-                foreach (ActividadesyDescanzoModelo Deco in Jora.Descansos)
+                foreach (ActividadesyDescanzoModelo descanso in jornada.Descansos)
                 {
-                    if (Deco.Inicio != null)
+                    if (descanso.Inicio != null)
                     {
-                        DatosAccesos.Add(new lineatiempo() { tipoacceso = Deco.Inicio.TipoAcceso.name, fecha = Deco.Inicio.Fecha, foto = Deco.Inicio.Id });
+                        registros.Add(new lineatiempo() { tipoacceso = descanso.Inicio.TipoAcceso.name, fecha = descanso.Inicio.Fecha, foto = descanso.Inicio.Id });
                     }
-                    if (Deco.Fin != null)
+                    if (descanso.Fin != null)
                     {
-                        DatosAccesos.Add(new lineatiempo() { tipoacceso = Deco.Fin.TipoAcceso.name, motivo = Deco.Fin.Motivo, fecha = Deco.Fin.Fecha, foto = Deco.Fin.Id });
-                    }
-                }
-                foreach (ActividadesyDescanzoModelo acti in Jora.Actividades)
-                {
-                    DatosAccesos.Add(new lineatiempo() { tipoacceso = acti.Inicio.TipoAcceso.name, motivo = acti.Inicio.Motivo, fecha = acti.Inicio.Fecha, foto = acti.Inicio.Id });
-                    if (acti.Fin != null)
-                    {
-                        DatosAccesos.Add(new lineatiempo() { tipoacceso = acti.Fin.TipoAcceso.name, motivo = acti.Fin.Motivo, fecha = acti.Fin.Fecha, foto = acti.Fin.Id });
+                        registros.Add(new lineatiempo() { tipoacceso = descanso.Fin.TipoAcceso.name, motivo = descanso.Fin.Motivo, fecha = descanso.Fin.Fecha, foto = descanso.Fin.Id });
                     }
                 }
-                if (Jora.Salida != null)
+                foreach (ActividadesyDescanzoModelo actividad in jornada.Actividades)
                 {
-                    DatosAccesos.Add(new lineatiempo() { tipoacceso = Jora.Salida.TipoAcceso.name, fecha = Jora.Salida.Fecha, foto = Jora.Salida.Id });
+                    registros.Add(new lineatiempo() { tipoacceso = actividad.Inicio.TipoAcceso.name, motivo = actividad.Inicio.Motivo, fecha = actividad.Inicio.Fecha, foto = actividad.Inicio.Id });
+                    if (actividad.Fin != null)
+                    {
+                        registros.Add(new lineatiempo() { tipoacceso = actividad.Fin.TipoAcceso.name, motivo = actividad.Fin.Motivo, fecha = actividad.Fin.Fecha, foto = actividad.Fin.Id });
+                    }
+                }
+                if (jornada.Salida != null)
+                {
+                    registros.Add(new lineatiempo() { tipoacceso = jornada.Salida.TipoAcceso.name, fecha = jornada.Salida.Fecha, foto = jornada.Salida.Id });
                 }
             }
 
-            var ordenarGet = DatosAccesos;
-
             //necesaria para regresar imagene cerradas
-            ordenarGet.ForEach(ima => { ima.ImagenUrlG = ima.foto; });
+            registros.ForEach(registro => { registro.ImagenUrlG = registro.foto; });
 
-            ordenarGet.ForEach(imagen => { imagen.foto = (rootImage + imagen.foto + "?width=360&heigth=200"); });
-            ordenarGet.ForEach(s => { s.fecha = FechaBien(s.fecha); });
-            ordenarGet.Sort((x, y) => x.fecha.CompareTo(y.fecha));
+            registros.ForEach(registro => { registro.foto = (rootImage + registro.foto + "?width=360&heigth=200"); });
+            registros.ForEach(s => { s.fecha = FechaBien(s.fecha); });
+            registros.Sort((x, y) => x.fecha.CompareTo(y.fecha));
 
 
             // Aplicar formato adecuado
-            ordenarGet.ForEach(c => { c.tipoacceso = FormatoCadena(c.tipoacceso); });
-            timeline.ItemsSource = ordenarGet;
+            registros.ForEach(c => { c.tipoacceso = FormatoCadena(c.tipoacceso); });
+            timeline.ItemsSource = registros;
 
             base.OnAppearing();
 
@@ -88,8 +86,8 @@ namespace SolreLio.View
          
         string FechaBien(string fecha)
         {
-            var es = new CultureInfo("de-DE");
-            var parsedTime = DateTime.Parse(fecha, es);
+            var cultura = new CultureInfo("de-DE");
+            var parsedTime = DateTime.Parse(fecha, cultura);
             Console.WriteLine(parsedTime.ToString());
             return (parsedTime.ToString("HH:mm:ss tt"));
         }
@@ -174,9 +172,9 @@ namespace SolreLio.View
         void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             timeline.SelectedItem = null;
-            lineatiempo li = (lineatiempo)e.Item;
-            li.ImagenUrlG = rootImage + li.ImagenUrlG;
-            Navigation.PushAsync(new FotoGrande(li.ImagenUrlG));
+            lineatiempo registro = (lineatiempo)e.Item;
+            registro.ImagenUrlG = rootImage + registro.ImagenUrlG;
+            Navigation.PushAsync(new FotoGrande(registro.ImagenUrlG));
         }
 
         void Handle_DateSelected(object sender, DateChangedEventArgs e)

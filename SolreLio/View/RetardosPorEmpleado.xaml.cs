@@ -21,10 +21,9 @@ namespace SolreLio.View
         public RetardosPorEmpleado()
         {
             InitializeComponent();
-            DateTime yesterdayDate = DateTime.Now.AddDays(-30);
-            DateTime now = DateTime.Now;
-            Settings.FechaInicioRetardo = yesterdayDate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
-            Settings.FechaFinRetardo = now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
+            DateTime inicio = DateTime.Now.AddDays(-30);
+            Settings.FechaInicioRetardo = inicio.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
+            Settings.FechaFinRetardo = DateTime.Now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
         }
 
         protected override async void OnAppearing()
@@ -37,9 +36,8 @@ namespace SolreLio.View
                 if (AsistenciasRetardos.Any())
                 {
                     AsistenciasRetardos.ForEach(e => e.Asistencias.ForEach(r => r.Fecha = FechaBien(r.Fecha)));
-                    var asistencias = new List<AsistenciaRetardo>(AsistenciasRetardos);
                     grouped = new ObservableCollection<ListViewGroup>();
-                    foreach (var asistencia in asistencias)
+                    foreach (var asistencia in AsistenciasRetardos)
                     {
                         var groupitem = new ListViewGroup
                         {
@@ -79,9 +77,9 @@ namespace SolreLio.View
         string FechaBien(string fecha)
         {
             var provider = new CultureInfo("de-DE");
-            DateTime Fecha = DateTime.Parse(fecha, provider);
-            Console.WriteLine(Fecha.ToString());
-            return Fecha.ToString("hh:mm:ss tt");
+            DateTime fechaFormato = DateTime.Parse(fecha, provider);
+            Console.WriteLine(fechaFormato.ToString());
+            return fechaFormato.ToString("hh:mm:ss tt");
         }
 
         async void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
@@ -93,27 +91,27 @@ namespace SolreLio.View
             }
             else
             {
-                var groupedCopy = new ObservableCollection<ListViewGroup>();
+                var filtrados = new ObservableCollection<ListViewGroup>();
                 foreach (var group in grouped)
                 {
-                    var groupC = new ListViewGroup
+                    var grupoFiltrado = new ListViewGroup
                     {
                         LongName = group.LongName,
                         ShortName = group.ShortName
                     };
-                    foreach (var data in group)
+                    foreach (var asistencia in group)
                     {
-                        if (@group.LongName.ToLower().Contains(e.NewTextValue.ToLower()))
+                        if (group.LongName.ToLower().Contains(e.NewTextValue.ToLower()))
                         {
-                            groupC.Add(data);
+                            grupoFiltrado.Add(asistencia);
                         }
                     }
-                    if (groupC.Count != 0)
+                    if (grupoFiltrado.Count != 0)
                     {
-                        groupedCopy.Add(groupC);
+                        filtrados.Add(grupoFiltrado);
                     }
                 }
-                ListRetardos.ItemsSource = groupedCopy;
+                ListRetardos.ItemsSource = filtrados;
             }
         }
 
@@ -124,11 +122,11 @@ namespace SolreLio.View
 
         void ListRetardos_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            Asistencia Info = (Asistencia)e.SelectedItem;
+            Asistencia asistencia = (Asistencia)e.SelectedItem;
             // A cleared selection is reported as null; nothing to open then.
-            if (Info == null)
+            if (asistencia == null)
                 return;
-            Navigation.PushAsync(new FotoGrande(Info.Id));
+            Navigation.PushAsync(new FotoGrande(asistencia.Id));
         }
     }
 }
