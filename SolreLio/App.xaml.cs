@@ -10,7 +10,7 @@ namespace SolreLio
 {
     public partial class App : Application
     {
-        public static double ScreenWidh;
+        public static double ScreenWidth;
         public static double ScreenHeight;
         public static DetallesNotificacion DetallesNotificacion;
 
@@ -67,13 +67,13 @@ namespace SolreLio
         /// "dd-MM-yyyy" format, with two-digit day and month.
         /// </summary>
         public static void iniciarfechas() {
-            DateTime fecha1 = DateTime.Today.AddDays(0);
-            Helpers.Settings.FechaInicio = fecha1.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
-            Console.WriteLine(fecha1.ToString());
+            DateTime inicio = DateTime.Today;
+            Helpers.Settings.FechaInicio = inicio.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            Console.WriteLine(inicio.ToString());
 
-            DateTime today1 = DateTime.Today;
-            Helpers.Settings.FechaFin = today1.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
-            Console.WriteLine(today1.ToString());
+            DateTime fin = DateTime.Today;
+            Helpers.Settings.FechaFin = fin.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            Console.WriteLine(fin.ToString());
         }
         protected override void OnStart()
         {

@@ -11,9 +11,9 @@ namespace SolreLio
         }
 
         private string rootImage = "http://server.example:8080/ALBEVO/asistencia/getImage/";
-        private string rootImage2 = "http://server.example:8080/ALBEVO/empleado/getImage/";
+        private string rootImageEmpleado = "http://server.example:8080/ALBEVO/empleado/getImage/";
 
-        public VistaImagen(string imagenUrl, string imsgen2Url)
+        public VistaImagen(string imagenUrl, string imagenRegistroUrl)
         {
             this.BindingContext = this; //se establece el Context
 
@@ -21,23 +21,23 @@ namespace SolreLio
            
             // The first argument is appended to the employee route and shown under "Foto de
             // empleado".
-            var data = new lista
+            var empleado = new lista
             {
-                imagenUrl = rootImage2 + imagenUrl
+                imagenUrl = rootImageEmpleado + imagenUrl
             };
 
             // Setting the context on the image overrides the page context, so its binding reads
             // this object.
-            this.ejemplo.BindingContext = data;
+            this.fotoEmpleado.BindingContext = empleado;
 
             // The second argument is appended to the attendance route and shown under "Foto de
             // registro".
-            var data2 = new lista
+            var registro = new lista
             {
-                imagenUrl = rootImage + imsgen2Url
+                imagenUrl = rootImage + imagenRegistroUrl
             };
 
-            this.ejemplo2.BindingContext = data2;
+            this.fotoRegistro.BindingContext = registro;
         }
     }
 }

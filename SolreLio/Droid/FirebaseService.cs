@@ -16,8 +16,8 @@ namespace SolreLio.Droid
         /// Xamarin needs this handle constructor so the Android runtime can create the Application
         /// instance.
         /// </summary>
-        public FirebaseService(IntPtr handle, Android.Runtime.JniHandleOwnership transer)
-            : base(handle, transer)
+        public FirebaseService(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
+            : base(handle, transfer)
         {
         }
 
@@ -30,7 +30,7 @@ namespace SolreLio.Droid
 
             // Notification channels exist only from API 26 (Android 8.0), so older versions skip
             // setting the default channel.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 DefaultNotificationChannelId = "DefaultChannel";
                 DefaultNotificationChannelName = "General";

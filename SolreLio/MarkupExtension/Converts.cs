@@ -78,7 +78,7 @@ namespace SolreLio.MarkupExtension
         }
     }
 
-    internal class MarkupEstatuss : IValueConverter, IMarkupExtension
+    internal class MarkupEstatusValidado : IValueConverter, IMarkupExtension
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

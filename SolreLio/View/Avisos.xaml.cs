@@ -20,8 +20,7 @@ namespace SolreLio.View
            
           
             hastadatepicker.Date = tiempoActual;
-            DateTime tiempo1 = DateTime.Now.AddHours(8);
-            hastatimepicker.Time = tiempo1.TimeOfDay;
+            hastatimepicker.Time = DateTime.Now.AddHours(8).TimeOfDay;
 
         }
 
@@ -54,7 +53,7 @@ namespace SolreLio.View
                 {
                     // Each date is sent as dd-MM-yyyy immediately followed by the TimeSpan text
                     // (hh:mm:ss), with no separator between them.
-                    var aviso1 = new AvisoDatos
+                    var avisoDatos = new AvisoDatos
                     {
                         correo = Settings.CorreoIniciado,
                         fechaInicio = datepicker.Date.ToString("dd-MM-yyyy") + desdetimepiker.Time.ToString(),
@@ -68,7 +67,7 @@ namespace SolreLio.View
                     {
                         var response = await client.PostAsync(
           "http://192.168.1.129:8080/ALBEVO/aviso/avisoFromMovil",
-          new StringContent(JsonConvert.SerializeObject(aviso1), Encoding.UTF8, "application/json"));
+          new StringContent(JsonConvert.SerializeObject(avisoDatos), Encoding.UTF8, "application/json"));
                         // Only the HTTP status decides the message; the response body is never read.
                         if (response.IsSuccessStatusCode)
                         {

@@ -24,7 +24,7 @@ namespace SolreLio.View
 				Device.BeginInvokeOnMainThread(() =>
 				{
 					Settings.TitleMensaje = $"{data["titulo1"]}";
-					titulo.Text = $"{data["titulo1"]}" ?? "";
+					titulo.Text = $"{data["titulo1"]}";
 				});
 			}
 			// The queued update above may not have run yet, so this can briefly show the

@@ -18,8 +18,7 @@ namespace SolreLio.View
             startDatePicker.Date = startDate;
             endDatePicker.Date = endDate;
 
-            var now = DateTime.Now;
-            endDatePicker.MaximumDate = now;
+            endDatePicker.MaximumDate = DateTime.Now;
         }
 
         void OnDateSelected(object sender, DateChangedEventArgs e)

@@ -19,10 +19,9 @@ namespace SolreLio.View
         {
             InitializeComponent();
             DateTime dateToday = DateTime.Now;
-            DateTime dateToday2 = DateTime.Now;
             startDatePicker.MinimumDate = dateToday;
             startDatePicker.Date = dateToday;
-            endDatePicker.Date = dateToday2;
+            endDatePicker.Date = dateToday;
 
             Autoriza.Text = Settings.CorreoIniciado;
 
@@ -62,14 +61,14 @@ namespace SolreLio.View
 
             var path = file.Path;
             if (Device.RuntimePlatform == "Android") {
-                string miTxt = Path.GetFileName(path);
-                miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
+                string nombreArchivo = Path.GetFileName(path);
+                miArchivo.Text = nombreArchivo;
+                Settings.ExtencionAEnviar = Path.GetExtension(nombreArchivo).TrimStart('.');
             }
             if (Device.RuntimePlatform == "iOS") {
-                string miTxt = Path.GetFileName(path);
-                miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
+                string nombreArchivo = Path.GetFileName(path);
+                miArchivo.Text = nombreArchivo;
+                Settings.ExtencionAEnviar = Path.GetExtension(nombreArchivo).TrimStart('.');
             }
 
             await DisplayAlert("File Location", file.Path, "OK");
@@ -103,14 +102,14 @@ namespace SolreLio.View
 
             var path = file.Path;
             if (Device.RuntimePlatform == "Android") {
-                string miTxt = Path.GetFileName(path);
-                miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
+                string nombreArchivo = Path.GetFileName(path);
+                miArchivo.Text = nombreArchivo;
+                Settings.ExtencionAEnviar = Path.GetExtension(nombreArchivo).TrimStart('.');
             }
             if (Device.RuntimePlatform == "iOS") {
-                string miTxt = Path.GetFileName(path);
-                miArchivo.Text = miTxt;
-                Settings.ExtencionAEnviar = Path.GetExtension(miTxt).TrimStart('.');
+                string nombreArchivo = Path.GetFileName(path);
+                miArchivo.Text = nombreArchivo;
+                Settings.ExtencionAEnviar = Path.GetExtension(nombreArchivo).TrimStart('.');
             }
 
             image.Source = ImageSource.FromStream(() =>

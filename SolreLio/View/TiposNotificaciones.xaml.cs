@@ -24,13 +24,13 @@ namespace SolreLio.View
             valores();
         }
         async void valores(){
-           Notificacion tip = await _servicio.InformacionDatosNotificacion();
-            if(tip!=null){
-            Switchfaltas.IsToggled = tip.faltas;
-            switchRetardos.IsToggled = tip.retardos;
-            switchxcodigo.IsToggled = tip.porCodigo;
-            switchMNpersonal.IsToggled = tip.monitoreoPersonal;
-            noVersion.Text = Plugin.DeviceInfo.CrossDeviceInfo.Current.AppVersion;
+           Notificacion notificacion = await _servicio.InformacionDatosNotificacion();
+            if(notificacion!=null){
+            Switchfaltas.IsToggled = notificacion.faltas;
+            switchRetardos.IsToggled = notificacion.retardos;
+            switchxcodigo.IsToggled = notificacion.porCodigo;
+            switchMNpersonal.IsToggled = notificacion.monitoreoPersonal;
+            noVersion.Text = CrossDeviceInfo.Current.AppVersion;
             }
         }
         // The page is built once with the menu and appears each time it is chosen, so the
@@ -71,7 +71,7 @@ namespace SolreLio.View
         {   
             using (var client = new HttpClient())
             {
-                Notificacion _tipo = new Notificacion
+                Notificacion notificacion = new Notificacion
                 {
                     correo = Settings.CorreoIniciado,
                     faltas = Switchfaltas.IsToggled,
@@ -83,7 +83,7 @@ namespace SolreLio.View
 
                 try
                 {
-                    var response = await client.PostAsync($"http://api.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil", new StringContent(JsonConvert.SerializeObject(_tipo), Encoding.UTF8, "application/json"));
+                    var response = await client.PostAsync("http://api.example:8080/ALBEVO/administrador/actualizarConfiguracionFromMovil", new StringContent(JsonConvert.SerializeObject(notificacion), Encoding.UTF8, "application/json"));
                     Console.WriteLine("si paso");
   
 

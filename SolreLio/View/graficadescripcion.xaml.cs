@@ -14,7 +14,7 @@ namespace SolreLio.View
     public partial class graficadescripcion : ContentPage
     {
         private DatosEmpleadoServicio _servicio = new DatosEmpleadoServicio();
-        private InformacionChecadorServicio _servicioChe = new InformacionChecadorServicio();
+        private InformacionChecadorServicio _servicioChecador = new InformacionChecadorServicio();
         private DashboardDatosServicio _servicioDashboard = new DashboardDatosServicio();
 
         public graficadescripcion()
@@ -32,22 +32,22 @@ namespace SolreLio.View
             DashboardAtributos dashboard = await _servicioDashboard.DatosDashboard();
             // Replaces the ColumnSeries source bound in XAML to a fresh DashboardAtributos, so the
             // chart shows only the data returned by the service.
-            aki.ItemsSource = dashboard.PuntosGrafica;
+            columnaEmpleados.ItemsSource = dashboard.PuntosGrafica;
         }
 
         public async void Asistentes()
         {
-            List<Checadores> checador = await _servicioChe.TipoChecador();
+            List<Checadores> checadores = await _servicioChecador.TipoChecador();
             // Only checadores whose estado is exactly "Activo" are listed; a null estado throws
             // here.
-            checador = checador.Where(a => a.estado.Equals("Activo")).ToList();
-            ListCheca.ItemsSource = checador;
+            checadores = checadores.Where(a => a.estado.Equals("Activo")).ToList();
+            ListCheca.ItemsSource = checadores;
 
             // Employee access records load only after the checador list has been fetched and
             // bound.
-            List<DatosAccesos> llenar = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> accesos = await _servicio.FinDatosEmpleado();
             // The answer is grouped per day; the list's cells show the accesses themselves.
-            ListView.ItemsSource = llenar.SelectMany(d => d.Asistencias).ToList();
+            ListView.ItemsSource = accesos.SelectMany(d => d.Asistencias).ToList();
         }
     }
 }

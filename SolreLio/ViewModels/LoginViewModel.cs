@@ -88,13 +88,13 @@ namespace SolreLio.ViewModels
                 Settings.NombreDepartamento = string.Empty;
                 Settings.NombreDepartamento = "Todos";
                 
-                Settings.Tokenusuario =((App)Application.Current).AuthToken;
+                Settings.Tokenusuario =app.AuthToken;
 
                 
                 DataMovil();
                 
-                var FindempresaslocalesVar = await _servicioCorpo.Empresas();
-                if (FindempresaslocalesVar == null)
+                var empresas = await _servicioCorpo.Empresas();
+                if (empresas == null)
                 {
                     await navigationService.PushAsync(new Menu());
 
@@ -137,7 +137,7 @@ namespace SolreLio.ViewModels
         {
             using (var client = new HttpClient())
             {
-                DatosMovil TokenUsuario = new DatosMovil()
+                DatosMovil datosMovil = new DatosMovil()
                 {
                     correo = Settings.CorreoIniciado,
                     direccionMac = CrossDeviceInfo.Current.Id,
@@ -150,13 +150,13 @@ namespace SolreLio.ViewModels
                
                 try
                 {
-                    var response2 = await client.PostAsync(url,
-                        new StringContent(JsonConvert.SerializeObject(TokenUsuario), Encoding.UTF8, "application/json"));
+                    var response = await client.PostAsync(url,
+                        new StringContent(JsonConvert.SerializeObject(datosMovil), Encoding.UTF8, "application/json"));
                 
 
                     Console.WriteLine("si paso");
 
-                    if (response2.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode)
                     {
                         Console.WriteLine("Stoy aki");
                     }

@@ -160,8 +160,8 @@ namespace SolreLio.Tests
                 lista.SelectedItem = fernando;
                 var imagen = await EsperarPagina<VistaImagen>();
                 string Url(string nombre) => (((UriImageSource)Vista<Image>(imagen, nombre).Source)?.Uri.ToString());
-                Assert.Equal("http://server.example:8080/ALBEVO/asistencia/getImage/" + fernando.IdImageUrl, Url("ejemplo2"));
-                Assert.Equal("http://server.example:8080/ALBEVO/empleado/getImage/6", Url("ejemplo"));
+                Assert.Equal("http://server.example:8080/ALBEVO/asistencia/getImage/" + fernando.IdImageUrl, Url("fotoRegistro"));
+                Assert.Equal("http://server.example:8080/ALBEVO/empleado/getImage/6", Url("fotoEmpleado"));
             }
         }
 

@@ -34,7 +34,7 @@ namespace Android.App
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { P = 28 }
+    public enum BuildVersionCodes { O = 26, P = 28 }
 
     public static class Build
     {
