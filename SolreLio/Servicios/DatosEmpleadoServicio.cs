@@ -22,7 +22,7 @@ namespace SolreLio.Servicios
       
 
         private HttpClient _client = new HttpClient();
-        public async Task<List<DatosAccesos>> FinDatosEmpleado()
+        public async Task<List<DatosAccesos>> ObtenerDatosEmpleado()
         {
             try
             {

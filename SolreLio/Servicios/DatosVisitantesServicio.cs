@@ -20,7 +20,7 @@ namespace SolreLio.Servicios
         private string rootImage = "http://server.example:8080/ALBEVO/fotografia/getImage/";
         
         private HttpClient _client = new HttpClient();
-        public async Task<List<DatosVisitantesGrupo>> FinDatosVisitantes()
+        public async Task<List<DatosVisitantesGrupo>> ObtenerDatosVisitantes()
         {
             try
             {

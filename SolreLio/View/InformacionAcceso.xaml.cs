@@ -44,7 +44,7 @@ namespace SolreLio.View
         async void Handle_Refreshing(object sender, System.EventArgs e)
         {
             VerListaEmpleado.IsRefreshing = true;
-            List<DatosAccesos> ds = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> ds = await _servicio.ObtenerDatosEmpleado();
             // A null list means the server could not be reached, as in OnAppearing.
             if (ds == null)
             {
@@ -112,7 +112,7 @@ namespace SolreLio.View
             activityIndicator.IsVisible = true;
             activityIndicator2.IsVisible = true;
             activityIndicator3.IsVisible = true;
-            List<DatosAccesos> datosAccesos = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> datosAccesos = await _servicio.ObtenerDatosEmpleado();
             if (datosAccesos != null)
             {
                 if (datosAccesos.Any())
@@ -172,7 +172,7 @@ namespace SolreLio.View
 
                 // The visitor and contractor tabs load only when employee data arrived. A null
                 // employee result skips both.
-                List<DatosVisitantesGrupo> datosVisitantes = await _servicioVisi.FinDatosVisitantes();
+                List<DatosVisitantesGrupo> datosVisitantes = await _servicioVisi.ObtenerDatosVisitantes();
                 if (datosVisitantes != null)
                 {
                     if (datosVisitantes.Any())
@@ -306,7 +306,7 @@ namespace SolreLio.View
 
         private async void SearchBar_Empleados(object sender, TextChangedEventArgs e)
         {
-            var fullCatego = await _servicio.FinDatosEmpleado();
+            var fullCatego = await _servicio.ObtenerDatosEmpleado();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 // An empty search box rebinds the unfiltered collection. Filtered copies never
@@ -358,7 +358,7 @@ namespace SolreLio.View
 
         private async void SearchBar_Visitantes(object sender, TextChangedEventArgs e)
         {
-            var fullCatego = await _servicioVisi.FinDatosVisitantes();
+            var fullCatego = await _servicioVisi.ObtenerDatosVisitantes();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerLista.ItemsSource = groupedVisitantes;

@@ -18,7 +18,7 @@ namespace SolreLio.View
             activityIndicator.IsVisible = true;
             activityIndicator2.IsVisible = true;
             activityIndicator3.IsVisible = true;
-            List<DatosAccesos> datosEmpleados = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> datosEmpleados = await _servicio.ObtenerDatosEmpleado();
             if (datosEmpleados != null)
             {
                 if (datosEmpleados.Any())
@@ -80,7 +80,7 @@ namespace SolreLio.View
 
                 // Visitors are fetched only once the employee result is non-null, even when it is
                 // empty, so an empty employee tab does not block the other tabs.
-                List<DatosVisitantesGrupo> datosVisitantes = await _servicioVisi.FinDatosVisitantes();
+                List<DatosVisitantesGrupo> datosVisitantes = await _servicioVisi.ObtenerDatosVisitantes();
                 if (datosVisitantes != null)
                 {
                     if (datosVisitantes.Any())

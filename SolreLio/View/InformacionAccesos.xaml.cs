@@ -51,7 +51,7 @@ namespace SolreLio.View
         private async void Handle_Refreshing(object sender, EventArgs e)
         {
             VerListaEmpleado.IsRefreshing = true;
-            List<DatosAccesos> ListaEmpleados = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> ListaEmpleados = await _servicio.ObtenerDatosEmpleado();
             // A null list means the server could not be reached, as in OnAppearing.
             if (ListaEmpleados == null)
             {
@@ -139,7 +139,7 @@ namespace SolreLio.View
         /// </summary>
         private async void SearchBar_Empleados(object sender, TextChangedEventArgs e)
         {
-            await _servicio.FinDatosEmpleado();
+            await _servicio.ObtenerDatosEmpleado();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerListaEmpleado.ItemsSource = grouped;
@@ -171,7 +171,7 @@ namespace SolreLio.View
 
         private async void SearchBar_Visitantes(object sender, TextChangedEventArgs e)
         {
-            await _servicioVisi.FinDatosVisitantes();
+            await _servicioVisi.ObtenerDatosVisitantes();
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
                 VerLista.ItemsSource = groupedVisitantes;

@@ -45,7 +45,7 @@ namespace SolreLio.View
 
             // Employee access records load only after the checador list has been fetched and
             // bound.
-            List<DatosAccesos> accesos = await _servicio.FinDatosEmpleado();
+            List<DatosAccesos> accesos = await _servicio.ObtenerDatosEmpleado();
             // The answer is grouped per day; the list's cells show the accesses themselves.
             ListView.ItemsSource = accesos.SelectMany(d => d.Asistencias).ToList();
         }
