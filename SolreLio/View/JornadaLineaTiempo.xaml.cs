@@ -120,7 +120,6 @@ namespace SolreLio.View
         public void EmployeeListPage()
         {
             Datos = new List<linea2> { };
-            var dia = Datos;
             Datos.Add(new linea2
             {
                 setFecha = (DateTime.Today)
@@ -153,7 +152,7 @@ namespace SolreLio.View
 
             });
 
-            foreach (linea2 birds in dia)
+            foreach (linea2 dia in Datos)
             {
 
 
